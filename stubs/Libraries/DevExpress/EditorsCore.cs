@@ -1,0 +1,199 @@
+// Stand-in for the DevExpress XtraEditors core (base editor and repository item types).
+// Only what src/ calls; classes are partial so that each area adds its own members in its own file.
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace DevExpress.XtraEditors.Repository
+{
+  /// <summary>Settings of an editor that a grid column or an editor control shares; creates the editor.</summary>
+  public partial class RepositoryItem : Component, ISupportInitialize
+  {
+    public string Name { get; set; }
+    public bool ReadOnly { get; set; }
+    public virtual void BeginInit() { }
+    public virtual void EndInit() { }
+    /// <summary>Creates the editor control that edits a value with these settings.</summary>
+    public virtual BaseEdit CreateEditor() { return new TextEdit(); }
+  }
+
+  public partial class RepositoryItemTextEdit : RepositoryItem
+  {
+  }
+
+  public partial class RepositoryItemButtonEdit : RepositoryItemTextEdit
+  {
+    public override BaseEdit CreateEditor() { return new ButtonEdit(); }
+  }
+
+  public partial class RepositoryItemPopupBase : RepositoryItemButtonEdit
+  {
+  }
+
+  public partial class RepositoryItemPopupContainerEdit : RepositoryItemPopupBase
+  {
+    public override BaseEdit CreateEditor() { return new PopupContainerEdit(); }
+  }
+
+  public partial class RepositoryItemCheckEdit : RepositoryItem
+  {
+    public override BaseEdit CreateEditor() { return new CheckEdit(); }
+  }
+}
+
+namespace DevExpress.XtraEditors
+{
+  using DevExpress.XtraEditors.Repository;
+
+  /// <summary>Base of every editor control: holds a value and the repository item with its settings.</summary>
+  public partial class BaseEdit : Control
+  {
+    private RepositoryItem mProperties;
+
+    public BaseEdit() { }
+
+    /// <summary>The settings; an editor made without a repository item creates its own.</summary>
+    public RepositoryItem Properties
+    {
+      get { return mProperties ?? (mProperties = CreateRepositoryItem()); }
+    }
+
+    protected virtual RepositoryItem CreateRepositoryItem() { return new RepositoryItemTextEdit(); }
+  }
+
+  public partial class TextEdit : BaseEdit
+  {
+    public new RepositoryItemTextEdit Properties { get { return (RepositoryItemTextEdit)base.Properties; } }
+  }
+
+  public partial class ButtonEdit : TextEdit
+  {
+    protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemButtonEdit(); }
+    public new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
+  }
+
+  public partial class PopupBaseEdit : ButtonEdit
+  {
+    protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPopupBase(); }
+    public new RepositoryItemPopupBase Properties { get { return (RepositoryItemPopupBase)base.Properties; } }
+  }
+
+  public partial class PopupContainerEdit : PopupBaseEdit
+  {
+    protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPopupContainerEdit(); }
+    public new RepositoryItemPopupContainerEdit Properties { get { return (RepositoryItemPopupContainerEdit)base.Properties; } }
+  }
+
+  public partial class CheckEdit : BaseEdit
+  {
+    protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemCheckEdit(); }
+    public new RepositoryItemCheckEdit Properties { get { return (RepositoryItemCheckEdit)base.Properties; } }
+  }
+}
+
+namespace DevExpress.XtraEditors.Controls
+{
+  using System.Collections.ObjectModel;
+  using System.Drawing;
+
+  public enum ButtonPredefines { Glyph, Ellipsis, Combo, Delete, DropDown, OK, Close, Plus, Minus, Search, Clear }
+
+  /// <summary>A button shown in a button editor.</summary>
+  public partial class EditorButton
+  {
+    public EditorButton() : this(ButtonPredefines.Ellipsis) { }
+
+    public EditorButton(ButtonPredefines kind)
+    {
+      Kind = kind;
+      Enabled = true;
+      Visible = true;
+      Width = -1;
+    }
+
+    /// <summary>The designer's full form: kind, caption, width, enabled, visible, left, image options, shortcut,
+    /// four appearances, tool tip, tag, super tool tip and its anchor.</summary>
+    public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft,
+      EditorButtonImageOptions imageOptions, DevExpress.Utils.KeyShortcut shortcut,
+      DevExpress.Utils.SerializableAppearanceObject appearance, DevExpress.Utils.SerializableAppearanceObject appearanceHovered,
+      DevExpress.Utils.SerializableAppearanceObject appearancePressed, DevExpress.Utils.SerializableAppearanceObject appearanceDisabled,
+      string toolTip, object tag, DevExpress.Utils.SuperToolTip superTip, DevExpress.Utils.ToolTipAnchor toolTipAnchor)
+    {
+      Kind = kind;
+      Caption = caption;
+      Width = width;
+      Enabled = enabled;
+      Visible = visible;
+      IsLeft = isLeft;
+      ImageOptions = imageOptions ?? new EditorButtonImageOptions();
+      ToolTip = toolTip;
+      Tag = tag;
+    }
+
+    public ButtonPredefines Kind { get; set; }
+    public string Caption { get; set; }
+    public int Width { get; set; }
+    public bool Enabled { get; set; }
+    public bool Visible { get; set; }
+    public bool IsLeft { get; set; }
+    public EditorButtonImageOptions ImageOptions { get; set; } = new EditorButtonImageOptions();
+    public string ToolTip { get; set; }
+    public object Tag { get; set; }
+  }
+
+  public partial class EditorButtonImageOptions
+  {
+    public Image Image { get; set; }
+  }
+
+  /// <summary>The buttons of a button editor, in their order.</summary>
+  public partial class EditorButtonCollection : Collection<EditorButton>
+  {
+    /// <summary>Adds the button and returns its index.</summary>
+    public new int Add(EditorButton button)
+    {
+      base.Add(button);
+      return Count - 1;
+    }
+
+    public void AddRange(EditorButton[] buttons)
+    {
+      foreach (var button in buttons)
+        Add(button);
+    }
+  }
+}
+
+namespace DevExpress.XtraEditors.Repository
+{
+  using DevExpress.XtraEditors.Controls;
+
+  public partial class RepositoryItemButtonEdit
+  {
+    public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
+  }
+}
+
+namespace DevExpress.Utils
+{
+  public partial class KeyShortcut
+  {
+    public KeyShortcut(System.Windows.Forms.Keys key) { Key = key; }
+    public System.Windows.Forms.Keys Key { get; }
+  }
+
+  public partial class AppearanceObject
+  {
+  }
+
+  public partial class SerializableAppearanceObject : AppearanceObject
+  {
+  }
+
+  /// <summary>A rich tool tip; the window only passes it through from its resources.</summary>
+  public partial class SuperToolTip
+  {
+  }
+
+  public enum ToolTipAnchor { Default, Object, Cursor }
+}
