@@ -15,6 +15,12 @@ namespace DevExpress.XtraEditors.Repository
     public virtual void EndInit() { }
     /// <summary>Creates the editor control that edits a value with these settings.</summary>
     public virtual BaseEdit CreateEditor() { return new TextEdit(); }
+
+    /// <summary>The editor control these settings belong to (null for settings shared by a grid column).</summary>
+    internal BaseEdit OwnerEdit { get; set; }
+
+    /// <summary>Lets the owning editor show a changed setting.</summary>
+    protected void OnPropertiesChanged() { OwnerEdit?.OnPropertiesChanged(); }
   }
 
   public partial class RepositoryItemTextEdit : RepositoryItem
@@ -55,10 +61,78 @@ namespace DevExpress.XtraEditors
     /// <summary>The settings; an editor made without a repository item creates its own.</summary>
     public RepositoryItem Properties
     {
-      get { return mProperties ?? (mProperties = CreateRepositoryItem()); }
+      get
+      {
+        if (mProperties == null) { mProperties = CreateRepositoryItem(); mProperties.OwnerEdit = this; }
+        return mProperties;
+      }
     }
 
     protected virtual RepositoryItem CreateRepositoryItem() { return new RepositoryItemTextEdit(); }
+
+    private object mEditValue;
+    private int mLockUpdate;
+    private bool mDisplayPending;
+
+    /// <summary>Raised after EditValue changed (by code or by the user).</summary>
+    public event EventHandler EditValueChanged;
+
+    /// <summary>The edited value (any object); setting it shows its display text and raises EditValueChanged on a change.</summary>
+    [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public virtual object EditValue
+    {
+      get { return mEditValue; }
+      set { SetEditValue(value, true); }
+    }
+
+    /// <summary>The display text of EditValue; setting it makes the string the EditValue.</summary>
+    public override string Text
+    {
+      get { return mEditValue == null ? string.Empty : (mEditValue.ToString() ?? string.Empty); }
+      set { EditValue = value; }
+    }
+
+    /// <summary>Sets the value; updateDisplay false when the value comes from the editor's own display (typing).</summary>
+    protected void SetEditValue(object value, bool updateDisplay)
+    {
+      if (Equals(mEditValue, value)) return;
+      mEditValue = value;
+      if (updateDisplay) RefreshDisplay();
+      OnEditValueChanged();
+    }
+
+    /// <summary>Shows the current value; deferred while BeginUpdate is active.</summary>
+    protected void RefreshDisplay()
+    {
+      if (mLockUpdate > 0) { mDisplayPending = true; return; }
+      mDisplayPending = false;
+      UpdateDisplay();
+      Invalidate();
+    }
+
+    /// <summary>Puts the display text of the value on screen (the text editor overrides it).</summary>
+    protected virtual void UpdateDisplay() { }
+
+    protected virtual void OnEditValueChanged()
+    {
+      EditValueChanged?.Invoke(this, EventArgs.Empty);
+      base.OnTextChanged(EventArgs.Empty);
+    }
+
+    /// <summary>Defers display updates and layout until the matching EndUpdate.</summary>
+    public virtual void BeginUpdate() { ++mLockUpdate; SuspendLayout(); }
+
+    public virtual void EndUpdate()
+    {
+      if (mLockUpdate == 0) return;
+      ResumeLayout(--mLockUpdate == 0);
+      if (mLockUpdate == 0) { if (mDisplayPending) RefreshDisplay(); Invalidate(true); }
+    }
+
+    protected bool IsUpdateLocked { get { return mLockUpdate > 0; } }
+
+    /// <summary>Called by the repository item when one of its settings changed.</summary>
+    protected internal virtual void OnPropertiesChanged() { if (mLockUpdate == 0) { PerformLayout(); Invalidate(true); } }
   }
 
   public partial class TextEdit : BaseEdit
@@ -133,7 +207,10 @@ namespace DevExpress.XtraEditors.Controls
     public ButtonPredefines Kind { get; set; }
     public string Caption { get; set; }
     public int Width { get; set; }
-    public bool Enabled { get; set; }
+    private bool mEnabled;
+    /// <summary>Disabled buttons are drawn grayed and can't be pressed; a change calls OnChanged.</summary>
+    public bool Enabled { get { return mEnabled; } set { if (mEnabled == value) return; mEnabled = value; OnChanged(); } }
+    partial void OnChanged();
     public bool Visible { get; set; }
     public bool IsLeft { get; set; }
     public EditorButtonImageOptions ImageOptions { get; set; } = new EditorButtonImageOptions();

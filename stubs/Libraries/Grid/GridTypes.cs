@@ -1,0 +1,490 @@
+// Stand-in for the DevExpress grid's small types: enums, options, event arguments and handlers, hit and view info,
+// grid string ids, menus, appearances and the mask and view info types of the editors that the grid uses.
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
+
+namespace DevExpress.Utils
+{
+  public enum DefaultBoolean { True, False, Default }
+
+  /// <summary>When a click opens a cell's editor: MouseUp opens it when the button is released (so a press can start a drag).</summary>
+  public enum EditorShowMode { Default, MouseDown, MouseUp, Click, MouseDownFocused }
+
+  public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning }
+
+  public partial class AppearanceOptions
+  {
+    public bool UseBackColor { get; set; }
+    public bool UseForeColor { get; set; }
+    public bool UseFont { get; set; }
+  }
+
+  /// <summary>Colours and font of a painted element; unset values come from the parent appearance.</summary>
+  public partial class AppearanceObject
+  {
+    private Color mBackColor = Color.Empty, mForeColor = Color.Empty;
+    private Font mFont;
+
+    public AppearanceObject() { }
+    internal AppearanceObject(AppearanceObject parent) { Parent = parent; }
+
+    internal AppearanceObject Parent { get; set; }
+    public AppearanceOptions Options { get; } = new AppearanceOptions();
+
+    public Color BackColor
+    {
+      get { return Options.UseBackColor || Parent == null ? mBackColor : Parent.BackColor; }
+      set { mBackColor = value; Options.UseBackColor = !value.IsEmpty; }
+    }
+
+    public Color ForeColor
+    {
+      get { return Options.UseForeColor || Parent == null ? mForeColor : Parent.ForeColor; }
+      set { mForeColor = value; Options.UseForeColor = !value.IsEmpty; }
+    }
+
+    /// <summary>The font; never null (falls back to the parent's or the default font).</summary>
+    public Font Font
+    {
+      get { return (Options.UseFont ? mFont : null) ?? Parent?.Font ?? Control.DefaultFont; }
+      set { mFont = value; Options.UseFont = value != null; }
+    }
+
+    /// <summary>A copy of the values in effect, for one paint of one cell.</summary>
+    internal AppearanceObject CloneEffective()
+    {
+      var a = new AppearanceObject();
+      if (!BackColor.IsEmpty) a.BackColor = BackColor;
+      if (!ForeColor.IsEmpty) a.ForeColor = ForeColor;
+      a.Font = Font;
+      return a;
+    }
+  }
+
+  /// <summary>The tool tip of an object under the mouse: its text and icon.</summary>
+  public partial class ToolTipControlInfo
+  {
+    public ToolTipControlInfo(object obj, string text) { Object = obj; Text = text; }
+    public object Object { get; set; }
+    public string Text { get; set; }
+    public ToolTipIconType IconType { get; set; }
+  }
+
+  public partial class ToolTipControllerGetActiveObjectInfoEventArgs : EventArgs
+  {
+    public ToolTipControllerGetActiveObjectInfoEventArgs(Control control, Point position) { SelectedControl = control; ControlMousePosition = position; }
+    public Control SelectedControl { get; }
+    public Point ControlMousePosition { get; }
+    public ToolTipControlInfo Info { get; set; }
+  }
+
+  public delegate void ToolTipControllerGetActiveObjectInfoEventHandler(object sender, ToolTipControllerGetActiveObjectInfoEventArgs e);
+}
+
+namespace DevExpress.Utils.Menu
+{
+  /// <summary>A menu command; Click runs its action.</summary>
+  public partial class DXMenuItem
+  {
+    public DXMenuItem() { }
+    public DXMenuItem(string caption, EventHandler click = null) { Caption = caption; if (click != null) Click += click; }
+    public string Caption { get; set; }
+    public object Tag { get; set; }
+    public bool Enabled { get; set; } = true;
+    public bool BeginGroup { get; set; }
+    public event EventHandler Click;
+    internal void PerformClick() { Click?.Invoke(this, EventArgs.Empty); }
+  }
+
+  public partial class DXMenuCheckItem : DXMenuItem
+  {
+    public DXMenuCheckItem(string caption, bool check, EventHandler click = null) : base(caption, click) { Checked = check; }
+    public bool Checked { get; set; }
+  }
+
+  public partial class DXMenuItemCollection : Collection<DXMenuItem> { }
+
+  /// <summary>A context menu; Show builds a ContextMenuStrip from the items.</summary>
+  public partial class DXPopupMenu : DXMenuItem
+  {
+    public DXMenuItemCollection Items { get; } = new DXMenuItemCollection();
+  }
+}
+
+namespace DevExpress.Data
+{
+  public partial class SelectionChangedEventArgs : EventArgs
+  {
+    public SelectionChangedEventArgs() : this(CollectionChangeAction.Refresh, int.MinValue) { }
+    public SelectionChangedEventArgs(CollectionChangeAction action, int controllerRow) { Action = action; ControllerRow = controllerRow; }
+    public CollectionChangeAction Action { get; }
+    public int ControllerRow { get; }
+  }
+
+  public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+}
+
+namespace DevExpress.XtraEditors.Controls
+{
+  /// <summary>How a check editor shows a null value.</summary>
+  public enum StyleIndeterminate { Unchecked, Inactive, Grayed }
+
+  public partial class BaseContainerValidateEditorEventArgs : EventArgs
+  {
+    public BaseContainerValidateEditorEventArgs(object value) { Value = value; }
+    public object Value { get; set; }
+    public bool Valid { get; set; } = true;
+    public string ErrorText { get; set; }
+  }
+
+  public delegate void BaseContainerValidateEditorEventHandler(object sender, BaseContainerValidateEditorEventArgs e);
+
+  public partial class ButtonPressedEventArgs : EventArgs
+  {
+    public ButtonPressedEventArgs(EditorButton button) { Button = button; }
+    public EditorButton Button { get; }
+  }
+
+  public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);
+}
+
+namespace DevExpress.XtraEditors.Mask
+{
+  public enum MaskType { None, Numeric, RegEx, Simple, DateTime }
+
+  /// <summary>The input mask of a text editor: Numeric masks accept digits (and a leading minus unless EditMask is "d"/unsigned).</summary>
+  public partial class MaskProperties
+  {
+    public MaskType MaskType { get; set; }
+    public string EditMask { get; set; } = string.Empty;
+    public bool UseMaskAsDisplayFormat { get; set; }
+
+    /// <summary>True when the text may stand in the editor under this mask.</summary>
+    public bool IsValidText(string text)
+    {
+      if (MaskType == MaskType.RegEx && !string.IsNullOrEmpty(EditMask))
+        return System.Text.RegularExpressions.Regex.IsMatch(text ?? "", "^(?:" + EditMask + ")$");
+      if (MaskType != MaskType.Numeric || string.IsNullOrEmpty(text)) return true;
+      for (int i = 0; i < text.Length; i++)
+        if (!char.IsDigit(text[i]) && !(i == 0 && text[i] == '-' && !EditMask.StartsWith("d"))) return false;
+      return true;
+    }
+  }
+}
+
+namespace DevExpress.XtraEditors.ViewInfo
+{
+  /// <summary>Layout of an editor painted in a cell (coordinates relative to the cell).</summary>
+  public partial class BaseEditViewInfo
+  {
+    public BaseEditViewInfo(RepositoryItem item, Rectangle bounds) { Item = item; Bounds = bounds; }
+    public RepositoryItem Item { get; }
+    public Rectangle Bounds { get; }
+  }
+
+  public partial class TextEditViewInfo : BaseEditViewInfo
+  {
+    public TextEditViewInfo(RepositoryItem item, Rectangle bounds, Rectangle contextImageBounds) : base(item, bounds) { ContextImageBounds = contextImageBounds; }
+    /// <summary>Where the context image is drawn, relative to the cell; empty without an image.</summary>
+    public Rectangle ContextImageBounds { get; }
+  }
+}
+
+namespace DevExpress.XtraGrid.Localization
+{
+  public enum GridStringId { MenuColumnBestFit, MenuColumnBestFitAllColumns, MenuColumnColumnCustomization }
+
+  public static partial class GridLocalizer
+  {
+    public static string GetString(GridStringId id)
+    {
+      switch (id)
+      {
+        case GridStringId.MenuColumnBestFit: return "Best Fit";
+        case GridStringId.MenuColumnBestFitAllColumns: return "Best Fit (all columns)";
+        default: return "Columns";
+      }
+    }
+  }
+}
+
+namespace DevExpress.XtraGrid.Menu
+{
+  public partial class GridViewMenu : DevExpress.Utils.Menu.DXPopupMenu
+  {
+    public GridViewMenu(DevExpress.XtraGrid.Views.Grid.GridView view) { View = view; }
+    public DevExpress.XtraGrid.Views.Grid.GridView View { get; }
+  }
+}
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+  public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedRow, ShowForFocusedCell, ShowOnlyInEditor }
+  public enum ShowFilterPanelMode { Default, ShowAlways, Never }
+
+  public partial class CustomColumnDisplayTextEventArgs : EventArgs
+  {
+    public CustomColumnDisplayTextEventArgs(GridColumn column, int listSourceRowIndex, object value, string displayText)
+    { Column = column; ListSourceRowIndex = listSourceRowIndex; Value = value; DisplayText = displayText; }
+    public GridColumn Column { get; }
+    public int ListSourceRowIndex { get; }
+    public object Value { get; }
+    public string DisplayText { get; set; }
+  }
+
+  public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
+
+  /// <summary>Raised before a cell is painted. Handled skips the default painting; DefaultDraw paints it now.</summary>
+  public partial class RowCellCustomDrawEventArgs : EventArgs
+  {
+    private readonly Action<RowCellCustomDrawEventArgs> mDefaultDraw;
+
+    public RowCellCustomDrawEventArgs(Graphics graphics, Rectangle bounds, int rowHandle, GridColumn column, RepositoryItem item,
+      AppearanceObject appearance, object cellValue, string displayText, Action<RowCellCustomDrawEventArgs> defaultDraw)
+    {
+      Graphics = graphics; Bounds = bounds; RowHandle = rowHandle; Column = column; RepositoryItem = item;
+      Appearance = appearance; CellValue = cellValue; DisplayText = displayText; mDefaultDraw = defaultDraw;
+    }
+
+    public Graphics Graphics { get; }
+    public Rectangle Bounds { get; }
+    public int RowHandle { get; }
+    public GridColumn Column { get; }
+    public RepositoryItem RepositoryItem { get; }
+    public AppearanceObject Appearance { get; }
+    public object CellValue { get; }
+    public string DisplayText { get; set; }
+    public bool Handled { get; set; }
+    /// <summary>True: the default painting draws the cell grayed (gray text, inactive check box and buttons).</summary>
+    internal bool Disabled { get; set; }
+
+    /// <summary>Paints the cell the default way now (once) and marks the event handled.</summary>
+    public void DefaultDraw()
+    {
+      if (Handled) return;
+      Handled = true;
+      mDefaultDraw?.Invoke(this);
+    }
+  }
+
+  public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
+
+  public partial class FocusedRowChangedEventArgs : EventArgs
+  {
+    public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle) { PrevFocusedRowHandle = prevFocusedRowHandle; FocusedRowHandle = focusedRowHandle; }
+    public int PrevFocusedRowHandle { get; }
+    public int FocusedRowHandle { get; }
+  }
+
+  public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
+
+  public partial class FocusedColumnChangedEventArgs : EventArgs
+  {
+    public FocusedColumnChangedEventArgs(GridColumn prevFocusedColumn, GridColumn focusedColumn) { PrevFocusedColumn = prevFocusedColumn; FocusedColumn = focusedColumn; }
+    public GridColumn PrevFocusedColumn { get; }
+    public GridColumn FocusedColumn { get; }
+  }
+
+  public delegate void FocusedColumnChangedEventHandler(object sender, FocusedColumnChangedEventArgs e);
+
+  public partial class ValidateRowEventArgs : EventArgs
+  {
+    public ValidateRowEventArgs(int rowHandle, object row) { RowHandle = rowHandle; Row = row; }
+    public int RowHandle { get; }
+    public object Row { get; }
+    public bool Valid { get; set; } = true;
+    public string ErrorText { get; set; }
+  }
+
+  public delegate void ValidateRowEventHandler(object sender, ValidateRowEventArgs e);
+
+  public partial class RowFilterEventArgs : EventArgs
+  {
+    public RowFilterEventArgs(int listSourceRow, bool visible) { ListSourceRow = listSourceRow; Visible = visible; }
+    public int ListSourceRow { get; }
+    public bool Visible { get; set; }
+    public bool Handled { get; set; }
+  }
+
+  public delegate void RowFilterEventHandler(object sender, RowFilterEventArgs e);
+}
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+  using DevExpress.Utils.Menu;
+  using DevExpress.XtraGrid.Menu;
+  using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+
+  public enum NewItemRowPosition { None, Top, Bottom }
+  public enum GridMenuType { User, Column, Row }
+
+  public partial class RowCellStyleEventArgs : EventArgs
+  {
+    public RowCellStyleEventArgs(int rowHandle, GridColumn column, AppearanceObject appearance) { RowHandle = rowHandle; Column = column; Appearance = appearance; }
+    public int RowHandle { get; }
+    public GridColumn Column { get; }
+    public AppearanceObject Appearance { get; }
+  }
+
+  public delegate void RowCellStyleEventHandler(object sender, RowCellStyleEventArgs e);
+
+  public partial class CustomRowCellEditEventArgs : EventArgs
+  {
+    public CustomRowCellEditEventArgs(int rowHandle, GridColumn column, RepositoryItem item) { RowHandle = rowHandle; Column = column; RepositoryItem = item; }
+    public int RowHandle { get; }
+    public GridColumn Column { get; }
+    public RepositoryItem RepositoryItem { get; set; }
+  }
+
+  public delegate void CustomRowCellEditEventHandler(object sender, CustomRowCellEditEventArgs e);
+
+  public partial class PopupMenuShowingEventArgs : EventArgs
+  {
+    public PopupMenuShowingEventArgs(GridMenuType menuType, GridViewMenu menu, GridHitInfo hitInfo, Point point)
+    { MenuType = menuType; Menu = menu; HitInfo = hitInfo; Point = point; }
+    public GridMenuType MenuType { get; }
+    public GridViewMenu Menu { get; set; }
+    public GridHitInfo HitInfo { get; }
+    public Point Point { get; }
+    public bool Allow { get; set; } = true;
+  }
+
+  public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
+
+  public partial class GridMenuItemClickEventArgs : EventArgs
+  {
+    public GridMenuItemClickEventArgs(GridColumn column, GridMenuType menuType, DXMenuItem item) { Column = column; MenuType = menuType; DXMenuItem = item; }
+    public GridColumn Column { get; }
+    public GridMenuType MenuType { get; }
+    public DXMenuItem DXMenuItem { get; }
+    /// <summary>True: the grid does not run the item's own action.</summary>
+    public bool Handled { get; set; }
+  }
+
+  public delegate void GridMenuItemClickEventHandler(object sender, GridMenuItemClickEventArgs e);
+
+  public partial class GridViewAppearances
+  {
+    internal GridViewAppearances()
+    {
+      Row = new AppearanceObject();
+      HeaderPanel = new AppearanceObject(Row);
+      FocusedRow = new AppearanceObject(Row);
+      SelectedRow = new AppearanceObject(Row);
+      HideSelectionRow = new AppearanceObject(Row);
+      FocusedCell = new AppearanceObject(Row);
+    }
+    public AppearanceObject Row { get; }
+    public AppearanceObject HeaderPanel { get; }
+    public AppearanceObject FocusedRow { get; }
+    public AppearanceObject SelectedRow { get; }
+    public AppearanceObject HideSelectionRow { get; }
+    public AppearanceObject FocusedCell { get; }
+  }
+
+  public partial class GridOptionsBehavior
+  {
+    public EditorShowMode EditorShowMode { get; set; }
+    public bool ImmediateUpdateRowPosition { get; set; } = true;
+    public bool Editable { get; set; } = true;
+  }
+
+  public partial class GridOptionsCustomization
+  {
+    public bool AllowFilter { get; set; } = true;
+    public bool AllowGroup { get; set; } = true;
+    public bool AllowQuickHideColumns { get; set; } = true;
+    public bool AllowSort { get; set; } = true;
+    public bool AllowColumnMoving { get; set; } = true;
+    public bool AllowColumnResizing { get; set; } = true;
+  }
+
+  public partial class GridOptionsDetail { public bool EnableDetailToolTip { get; set; } }
+  public partial class GridOptionsFilter { public bool AllowFilterEditor { get; set; } = true; }
+
+  public partial class OptionsColumnLayout
+  {
+    public bool StoreAllOptions { get; set; }
+    public bool StoreAppearance { get; set; }
+  }
+
+  public partial class OptionsLayoutGrid
+  {
+    public OptionsColumnLayout Columns { get; } = new OptionsColumnLayout();
+    public bool StoreAllOptions { get; set; }
+    public bool StoreAppearance { get; set; }
+  }
+
+  public partial class GridOptionsMenu
+  {
+    /// <summary>False: right clicks on column headers open no menu.</summary>
+    public bool EnableColumnMenu { get; set; } = true;
+    public bool EnableFooterMenu { get; set; } = true;
+    public bool EnableGroupPanelMenu { get; set; } = true;
+    public DefaultBoolean ShowAddNewSummaryItem { get; set; } = DefaultBoolean.Default;
+    public bool ShowAutoFilterRowItem { get; set; } = true;
+    public bool ShowDateTimeGroupIntervalItems { get; set; } = true;
+    public bool ShowGroupSortSummaryItems { get; set; } = true;
+    public bool ShowSplitItem { get; set; } = true;
+  }
+
+  public partial class GridOptionsSelection { public bool MultiSelect { get; set; } }
+
+  public partial class GridOptionsView
+  {
+    public bool ColumnAutoWidth { get; set; } = true;
+    public NewItemRowPosition NewItemRowPosition { get; set; }
+    public DevExpress.XtraGrid.Views.Base.ShowFilterPanelMode ShowFilterPanelMode { get; set; }
+    public bool ShowGroupPanel { get; set; } = true;
+    public bool ShowIndicator { get; set; } = true;
+    public bool ShowColumnHeaders { get; set; } = true;
+  }
+}
+
+namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
+{
+  using DevExpress.XtraEditors.ViewInfo;
+
+  public enum GridHitTest { None, Column, ColumnEdge, ColumnPanel, Row, RowCell, EmptyRow }
+
+  /// <summary>What lies under a point of the grid.</summary>
+  public partial class GridHitInfo
+  {
+    public Point HitPoint { get; internal set; }
+    public GridHitTest HitTest { get; internal set; }
+    public int RowHandle { get; internal set; } = GridControl.InvalidRowHandle;
+    public GridColumn Column { get; internal set; }
+    public bool InRow { get { return HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell; } }
+    public bool InRowCell { get { return HitTest == GridHitTest.RowCell; } }
+    public bool InColumn { get { return HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnEdge; } }
+    public bool InColumnPanel { get { return InColumn || HitTest == GridHitTest.ColumnPanel; } }
+  }
+
+  /// <summary>A painted cell: its bounds in the grid and the layout of its editor.</summary>
+  public partial class GridCellInfo
+  {
+    public GridCellInfo(int rowHandle, GridColumn column, Rectangle bounds, BaseEditViewInfo viewInfo)
+    { RowHandle = rowHandle; Column = column; Bounds = bounds; ViewInfo = viewInfo; }
+    public int RowHandle { get; }
+    public GridColumn Column { get; }
+    public Rectangle Bounds { get; }
+    public BaseEditViewInfo ViewInfo { get; }
+    public override bool Equals(object obj) { var o = obj as GridCellInfo; return o != null && o.RowHandle == RowHandle && o.Column == Column; }
+    public override int GetHashCode() { return RowHandle ^ (Column?.GetHashCode() ?? 0); }
+  }
+
+  /// <summary>The view's current layout: cells and their editors' layout.</summary>
+  public partial class GridViewInfo
+  {
+    public GridViewInfo(GridView view) { View = view; }
+    public GridView View { get; }
+    public GridCellInfo GetGridCellInfo(GridHitInfo hitInfo) { return hitInfo == null ? null : View.GetCellInfo(hitInfo.RowHandle, hitInfo.Column); }
+    public GridCellInfo GetGridCellInfo(int rowHandle, GridColumn column) { return View.GetCellInfo(rowHandle, column); }
+  }
+}
