@@ -157,16 +157,6 @@ namespace HostExample
         return;
       }
       FillSymbols();
-      // drawn by hand with some room, so that underscores in the names are not cut off
-      mSymbols.DrawMode = DrawMode.OwnerDrawFixed;
-      mSymbols.ItemHeight = mSymbols.Font.Height + 4;
-      mSymbols.DrawItem += ( s, e ) =>
-      {
-        e.DrawBackground();
-        if ( e.Index >= 0 )
-          TextRenderer.DrawText( e.Graphics, mSymbols.Items[e.Index].ToString(), e.Font, e.Bounds, e.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix );
-        e.DrawFocusRectangle();
-      };
     }
 
     protected override void OnFormClosing( FormClosingEventArgs e )

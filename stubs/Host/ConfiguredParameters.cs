@@ -52,9 +52,9 @@ namespace StubHost
       return full.Substring( 0, lo ) + ellipsis;
     }
 
-    static float Width( Graphics g, string text, Font font )
+    static int Width( Graphics g, string text, Font font )
     {
-      return g.MeasureString( text, font, PointF.Empty, StringFormat.GenericTypographic ).Width;
+      return System.Windows.Forms.TextRenderer.MeasureText( g, text, font, Size.Empty, System.Windows.Forms.TextFormatFlags.NoPadding | System.Windows.Forms.TextFormatFlags.NoPrefix ).Width;
     }
 
     public Vector.SymbolSelection.SymbolSelectionItem GetSymbolicData()

@@ -173,10 +173,8 @@ namespace DevExpress.XtraGrid
       base.OnMouseDown(e);
     }
 
-    protected override void OnMouseMove(MouseEventArgs e) { View?.OnMouseMove(e); if (e.Button != MouseButtons.None) Console.WriteLine("DBG move "+e.Location); base.OnMouseMove(e); if (e.Button != MouseButtons.None) Console.WriteLine("DBG move done"); }
-    protected override void OnMouseUp(MouseEventArgs e) { Console.WriteLine("DBG up "+e.Location); View?.OnMouseUp(e); base.OnMouseUp(e); }
-    protected override void OnDragDrop(DragEventArgs e) { Console.WriteLine("DBG drop"); base.OnDragDrop(e); }
-    protected override void OnDragEnter(DragEventArgs e) { Console.WriteLine("DBG enter"); base.OnDragEnter(e); Console.WriteLine("DBG enter eff "+e.Effect); }
+    protected override void OnMouseMove(MouseEventArgs e) { View?.OnMouseMove(e); base.OnMouseMove(e); }
+    protected override void OnMouseUp(MouseEventArgs e) { View?.OnMouseUp(e); base.OnMouseUp(e); }
     protected override void OnClick(EventArgs e) { base.OnClick(e); mMainView?.RaiseClick(); }
     protected override void OnDoubleClick(EventArgs e) { base.OnDoubleClick(e); mMainView?.RaiseDoubleClick(); }
 
@@ -232,7 +230,7 @@ namespace DevExpress.XtraGrid
           case Keys.Enter: if (View.PostEditorCore(true)) View.HideEditor(); return true;
           case Keys.Escape: View.HideEditor(); return true;
           case Keys.Up: case Keys.Down:
-            if (editor is CheckEdit || editor is ButtonEdit) break;
+            if (editor is ButtonEdit) break;
             if (View.CloseEditor()) View.ProcessKey(new KeyEventArgs(keyData));
             return true;
         }
@@ -319,7 +317,8 @@ namespace DevExpress.XtraGrid
     private static void DrawButton(Graphics g, EditorButton b, Rectangle r, bool enabled)
     {
       if (r.Width <= 0 || r.Height <= 0) return;
-      ControlPaint.DrawButton(g, r, enabled ? ButtonState.Normal : ButtonState.Inactive);
+      if (enabled) ControlPaint.DrawButton(g, r, ButtonState.Normal);
+      else { g.FillRectangle(SystemBrushes.Control, r); ControlPaint.DrawBorder(g, r, SystemColors.ControlDark, ButtonBorderStyle.Solid); }
       var image = b.ImageOptions?.Image;
       if (image != null)
       {

@@ -954,7 +954,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
       if (mEditor != null || char.IsControl(e.KeyChar) || mFocusedColumn == null) return;
       ShowEditor();
-      if (mEditor is TextEdit te && !(mEditor is ButtonEdit))
+      if (mEditor is TextEdit te && !te.Properties.ReadOnly && !(te is ButtonEdit be && be.Properties.TextEditStyle != TextEditStyles.Standard))
       {
         e.Handled = true;
         string text = e.KeyChar.ToString();

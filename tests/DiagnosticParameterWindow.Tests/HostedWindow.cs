@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using StubHost;
+using Vector.CANalyzer.DiagnosticParameterWindow;
+using ParameterWindow = Vector.CANalyzer.DiagnosticParameterWindow.DiagnosticParameterWindow;
+
+namespace DiagnosticParameterWindow.Tests
+{
+  /// <summary>
+  /// Does the host's part for a test as the example does it: descriptions from a file, the window (new or from a host
+  /// configuration), its control shown in a form.
+  /// </summary>
+  internal sealed class HostedWindow : IDisposable
+  {
+    public const string Descriptions =
+      "param;Engine;EngineData_Read;RPM;rpm;800;10;ok;\n" +
+      "param;Engine;EngineData_Read;Temperature;degC;85;0;ok;\n" +
+      "param;Brakes;BrakeStatus_Read;Pressure;bar;12;1;negative;\n" +
+      "param;Doors;DoorStatus_Read;DriverDoor;;0;1;ok;0=Closed,1=Open\n" +
+      "dtc;Doors;FaultMemory_Read;DTC;;4660;0;timeout;\n" +
+      "functional;AllEcus;Session_Read;ActiveSession;;1;0;ok;\n";
+
+    private readonly string mFolder = Path.Combine(Path.GetTempPath(), "dpw-tests-" + Guid.NewGuid().ToString("N"));
+
+    /// <param name="configurationLines">host configuration lines (symbol;cycle time;auto read, ...), or null for a new window</param>
+    public HostedWindow(string configurationLines = null, string descriptions = Descriptions)
+    {
+      Directory.CreateDirectory(mFolder);
+      DescriptionFile = Path.Combine(mFolder, "test.desc");
+      File.WriteAllText(DescriptionFile, descriptions);
+      Application = new HostApplication(DescriptionFile);
+      if (configurationLines == null)
+      {
+        Side = NativeSide.CreateWindow(Application);
+      }
+      else
+      {
+        File.WriteAllText(ConfigurationFile, configurationLines);
+        Side = NativeSide.Open(Application, ConfigurationFile);
+      }
+      Show();
+    }
+
+    public string DescriptionFile { get; }
+    public string ConfigurationFile { get { return Path.Combine(mFolder, "test.cfg"); } }
+    public HostApplication Application { get; }
+    public NativeSide Side { get; private set; }
+    public Form Form { get; private set; }
+    public ParameterWindow Window { get { return Side.Window; } }
+    public DiagnosticParameterWindowControl Control { get { return (DiagnosticParameterWindowControl)Window.Control; } }
+
+    private void Show()
+    {
+      Form = new Form { Width = 900, Height = 500 };
+      Window.Control.Dock = DockStyle.Fill;
+      Form.Controls.Add(Window.Control);
+      Form.Show();
+      Pump();
+    }
+
+    /// <summary>Saves the host configuration, closes the form and opens the configuration again, as a user would.</summary>
+    public void SaveAndReopen()
+    {
+      Side.Save(ConfigurationFile);
+      CloseWindow();
+      Side = NativeSide.Open(Application, ConfigurationFile);
+      Show();
+    }
+
+    public void CloseWindow()
+    {
+      // As the host does when its form closes: the window disposes its control, items and callbacks.
+      Form.Controls.Clear();
+      Form.Dispose();
+      Window.Dispose();
+      Pump();
+    }
+
+    public static void Pump()
+    {
+      for (int i = 0; i < 5; i++)
+        System.Windows.Forms.Application.DoEvents();
+    }
+
+    /// <summary>A private field of the window's control (its grid, columns, buttons).</summary>
+    public T Get<T>(string field)
+    {
+      return (T)typeof(DiagnosticParameterWindowControl).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Control);
+    }
+
+    public void Dispose()
+    {
+      if (!Form.IsDisposed)
+        CloseWindow();
+      Directory.Delete(mFolder, true);
+    }
+  }
+}
