@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using StubHost;
@@ -17,6 +18,7 @@ namespace DiagnosticParameterWindow.Tests
     public const string Descriptions =
       "param;Engine;EngineData_Read;RPM;rpm;800;10;ok;\n" +
       "param;Engine;EngineData_Read;Temperature;degC;85;0;ok;\n" +
+      "param;Engine;Identification_Read;SoftwareVersion;;258;0;ok;\n" +
       "param;Brakes;BrakeStatus_Read;Pressure;bar;12;1;negative;\n" +
       "param;Doors;DoorStatus_Read;DriverDoor;;0;1;ok;0=Closed,1=Open\n" +
       "dtc;Doors;FaultMemory_Read;DTC;;4660;0;timeout;\n" +
@@ -87,7 +89,56 @@ namespace DiagnosticParameterWindow.Tests
     /// <summary>A private field of the window's control (its grid, columns, buttons).</summary>
     public T Get<T>(string field)
     {
-      return (T)typeof(DiagnosticParameterWindowControl).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Control);
+      return Field<T>(Control, field);
+    }
+
+    /// <summary>A private field of an object of the window.</summary>
+    public static T Field<T>(object owner, string field)
+    {
+      for (var type = owner.GetType(); type != null; type = type.BaseType)
+      {
+        var info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        if (info != null)
+          return (T)info.GetValue(owner);
+      }
+      throw new MissingFieldException(owner.GetType().Name, field);
+    }
+
+    /// <summary>The first control of type T below root (depth first) that matches.</summary>
+    public static T Find<T>(Control root, Func<T, bool> match = null) where T : Control
+    {
+      foreach (Control child in root.Controls)
+      {
+        if (child is T found && (match == null || match(found)))
+          return found;
+        var inner = Find(child, match);
+        if (inner != null)
+          return inner;
+      }
+      return null;
+    }
+
+    /// <summary>A mouse click's effect on a control (a check box toggles, a button clicks).</summary>
+    public static void Click(Control control)
+    {
+      typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+      Pump();
+    }
+
+    /// <summary>Runs the action on the modal dialog of type T once it is open, while the caller's ShowDialog waits.</summary>
+    public static void WhenOpen<T>(Action<T> action) where T : Form
+    {
+      var timer = new Timer { Interval = 50 };
+      timer.Tick += (s, e) =>
+      {
+        var dialog = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+        if (dialog == null)
+          return;
+        timer.Stop();
+        timer.Dispose();
+        action(dialog);
+      };
+      timer.Start();
     }
 
     public void Dispose()
