@@ -66,9 +66,13 @@ namespace StubHost
     public void SetParameter( IConfiguredValueObject parameter )
     {
       var p = parameter as ConfiguredParameter;
-      if ( p == null || Parameter == null || p.SymbolName != Parameter.SymbolName )
+      bool changed = p == null || Parameter == null || p.SymbolName != Parameter.SymbolName;
+      if ( changed )
         Answers = 0;
       Parameter = p;
+      // a new parameter has a new value: the window reads it back through its callbacks
+      if ( changed )
+        Callbacks?.UpdateValue();
     }
 
     public void SetAutoRead( bool autoRead )

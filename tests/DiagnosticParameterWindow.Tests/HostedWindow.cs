@@ -86,6 +86,18 @@ namespace DiagnosticParameterWindow.Tests
         System.Windows.Forms.Application.DoEvents();
     }
 
+    /// <summary>Lets the message loop run until the condition holds (or the time is up); returns the condition.</summary>
+    public static bool PumpUntil(Func<bool> condition, int milliseconds = 5000)
+    {
+      var watch = System.Diagnostics.Stopwatch.StartNew();
+      while (!condition() && watch.ElapsedMilliseconds < milliseconds)
+      {
+        System.Windows.Forms.Application.DoEvents();
+        System.Threading.Thread.Sleep(10);
+      }
+      return condition();
+    }
+
     /// <summary>A private field of the window's control (its grid, columns, buttons).</summary>
     public T Get<T>(string field)
     {

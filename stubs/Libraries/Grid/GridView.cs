@@ -481,13 +481,8 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
       if (mEditor == null) return true;
       if (!mEditorModified && !(force && mEditRow == null)) return true;
-      var e = new BaseContainerValidateEditorEventArgs(mEditor.EditValue);
-      ValidatingEditor?.Invoke(this, e);
-      if (!e.Valid)
-      {
-        GridControl?.ShowError(e.ErrorText, mEditor.Bounds);
-        return false;
-      }
+      object value;
+      if (!ValidateEditorValue(out value)) return false;
       object row = mEditRow;
       if (row == null)
       {
@@ -495,11 +490,25 @@ namespace DevExpress.XtraGrid.Views.Grid
         if (row == null) return false;
         mEditRow = row;
       }
-      SetValue(row, mEditColumn, e.Value);
+      SetValue(row, mEditColumn, value);
       mModifiedRow = row;
       mEditorModified = false;
       Invalidate();
       return true;
+    }
+
+    /// <summary>Raises ValidatingEditor for the editor's value (modified or not); false, with the error text shown, when refused.</summary>
+    public bool ValidateEditor() { object value; return ValidateEditorValue(out value); }
+
+    private bool ValidateEditorValue(out object value)
+    {
+      value = mEditor?.EditValue;
+      if (mEditor == null) return true;
+      var e = new BaseContainerValidateEditorEventArgs(value);
+      ValidatingEditor?.Invoke(this, e);
+      value = e.Value;
+      if (!e.Valid) GridControl?.ShowError(e.ErrorText, mEditor.Bounds);
+      return e.Valid;
     }
 
     private object AddNewRow()
