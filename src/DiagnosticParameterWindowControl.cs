@@ -994,9 +994,10 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow
             //Context menu for best fit columns choosen
             if ((gridStringId != null) && (gridStringId.Value == GridStringId.MenuColumnBestFit))
             {
-                // The flag stays set, so display text stays unshortened until a later best-fit
-                // path clears it.
+                // The grid measures right after this event; the posted reset brings the shortened
+                // names back once it is done.
                 mBestFitCalculation = true;
+                BeginInvoke(new Action(() => mBestFitCalculation = false));
             }
         }
 

@@ -21,7 +21,6 @@ namespace DevExpress.XtraGrid.Columns
     public bool AllowSize { get; set; } = true;
     /// <summary>True: best fit leaves the width as it is.</summary>
     public bool FixedWidth { get; set; }
-    public bool AllowMove { get; set; } = true;
   }
 
   public partial class OptionsColumnFilter { public bool AllowFilter { get; set; } = true; }
@@ -40,7 +39,6 @@ namespace DevExpress.XtraGrid.Columns
 
     public string Name { get; set; }
     public string FieldName { get; set; } = string.Empty;
-    public object Tag { get; set; }
     public OptionsColumn OptionsColumn { get; }
     public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
     public ShowButtonModeEnum ShowButtonMode { get; set; }
@@ -96,9 +94,6 @@ namespace DevExpress.XtraGrid.Columns
 
     internal int RequestedVisibleIndex { get { return mVisibleIndex; } }
 
-    /// <summary>Index in the view's Columns.</summary>
-    public int AbsoluteIndex { get { return View?.Columns.IndexOf(this) ?? -1; } }
-
     /// <summary>Sizes the column to its widest display text (and its caption).</summary>
     public void BestFit() { View?.BestFitColumn(this); }
 
@@ -116,11 +111,6 @@ namespace DevExpress.XtraGrid.Columns
     public void AddRange(GridColumn[] columns)
     {
       foreach (var c in columns) Add(c);
-    }
-
-    public GridColumn this[string fieldName]
-    {
-      get { foreach (var c in this) if (c.FieldName == fieldName || c.Name == fieldName) return c; return null; }
     }
 
     protected override void InsertItem(int index, GridColumn item)

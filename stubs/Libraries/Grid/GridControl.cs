@@ -244,7 +244,7 @@ namespace DevExpress.XtraGrid
       {
         EditorButton.StateChanged -= EditorButton_StateChanged;
         ToolTipController = null;
-        DataSource = null;
+        if (mList is IBindingList bl) bl.ListChanged -= List_ListChanged;
         mErrorTip.Dispose();
       }
       base.Dispose(disposing);

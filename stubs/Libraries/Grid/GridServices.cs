@@ -175,7 +175,6 @@ namespace Vector.ValidationFramework
 
     /// <summary>Makes the controller's tool tip over a cell with a shown error that error's text.</summary>
     public void RegisterToolTipController(ToolTipController controller) { controller.GetActiveObjectInfo += Controller_GetActiveObjectInfo; }
-    public void UnregisterToolTipController(ToolTipController controller) { controller.GetActiveObjectInfo -= Controller_GetActiveObjectInfo; }
 
     internal static string PropertyName(LambdaExpression property)
     {
@@ -206,13 +205,6 @@ namespace Vector.ValidationFramework
     {
       mOwner.Collected[(obj, GUIValidator.PropertyName(property))] = text;
     }
-
-    /// <summary>The collected error of a property, or null.</summary>
-    public string GetErrorText<T>(object obj, Expression<Func<T>> property)
-    {
-      mOwner.Collected.TryGetValue((obj, GUIValidator.PropertyName(property)), out string text);
-      return text;
-    }
   }
 
   public partial class GeneralValidation
@@ -232,8 +224,6 @@ namespace Vector.ValidationFramework
       mOwner.Shown = new Dictionary<(object, string), string>(mOwner.Collected);
       mOwner.Grid.InvalidateViews();
     }
-
-    public bool HasErrors { get { return mOwner.Shown.Count > 0; } }
   }
 
   public partial class GridValidation

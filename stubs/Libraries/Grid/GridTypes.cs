@@ -13,7 +13,8 @@ namespace DevExpress.Utils
 {
   public enum DefaultBoolean { True, False, Default }
 
-  /// <summary>When a click opens a cell's editor: MouseUp opens it when the button is released (so a press can start a drag).</summary>
+  /// <summary>When a click opens a cell's editor: on release over the already focused cell (MouseUp and the others, so a
+  /// press can start a drag), or on a click on any editable cell (MouseDown).</summary>
   public enum EditorShowMode { Default, MouseDown, MouseUp, Click, MouseDownFocused }
 
   public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning }
@@ -163,7 +164,6 @@ namespace DevExpress.XtraEditors.Mask
   {
     public MaskType MaskType { get; set; }
     public string EditMask { get; set; } = string.Empty;
-    public bool UseMaskAsDisplayFormat { get; set; }
 
     /// <summary>True when the text may stand in the editor under this mask.</summary>
     public bool IsValidText(string text)
@@ -198,7 +198,7 @@ namespace DevExpress.XtraEditors.ViewInfo
 
 namespace DevExpress.XtraGrid.Localization
 {
-  public enum GridStringId { MenuColumnBestFit, MenuColumnBestFitAllColumns, MenuColumnColumnCustomization }
+  public enum GridStringId { MenuColumnBestFit, MenuColumnBestFitAllColumns }
 
   public static partial class GridLocalizer
   {
@@ -207,8 +207,7 @@ namespace DevExpress.XtraGrid.Localization
       switch (id)
       {
         case GridStringId.MenuColumnBestFit: return "Best Fit";
-        case GridStringId.MenuColumnBestFitAllColumns: return "Best Fit (all columns)";
-        default: return "Columns";
+        default: return "Best Fit (all columns)";
       }
     }
   }
@@ -378,14 +377,12 @@ namespace DevExpress.XtraGrid.Views.Grid
       FocusedRow = new AppearanceObject(Row);
       SelectedRow = new AppearanceObject(Row);
       HideSelectionRow = new AppearanceObject(Row);
-      FocusedCell = new AppearanceObject(Row);
     }
     public AppearanceObject Row { get; }
     public AppearanceObject HeaderPanel { get; }
     public AppearanceObject FocusedRow { get; }
     public AppearanceObject SelectedRow { get; }
     public AppearanceObject HideSelectionRow { get; }
-    public AppearanceObject FocusedCell { get; }
   }
 
   public partial class GridOptionsBehavior
@@ -463,7 +460,6 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
     public bool InRow { get { return HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell; } }
     public bool InRowCell { get { return HitTest == GridHitTest.RowCell; } }
     public bool InColumn { get { return HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnEdge; } }
-    public bool InColumnPanel { get { return InColumn || HitTest == GridHitTest.ColumnPanel; } }
   }
 
   /// <summary>A painted cell: its bounds in the grid and the layout of its editor.</summary>

@@ -132,7 +132,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     public event GridMenuItemClickEventHandler GridMenuItemClick;
     public event SelectionChangedEventHandler SelectionChanged;
     public event CancelEventHandler ShowingEditor;
-    public event EventHandler ShownEditor, HiddenEditor;
+    public event EventHandler ShownEditor;
     public event FocusedRowChangedEventHandler FocusedRowChanged;
     public event FocusedColumnChangedEventHandler FocusedColumnChanged;
     public event ValidateRowEventHandler ValidateRow;
@@ -182,14 +182,6 @@ namespace DevExpress.XtraGrid.Views.Grid
       var row = GetRow(rowHandle);
       var pd = row == null ? null : GetProperty(column);
       return pd?.GetValue(row);
-    }
-
-    public void SetRowCellValue(int rowHandle, GridColumn column, object value)
-    {
-      var row = GetRow(rowHandle);
-      if (row == null) return;
-      SetValue(row, column, value);
-      RefreshRowCell(rowHandle, column);
     }
 
     private void SetValue(object row, GridColumn column, object value)
@@ -428,7 +420,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     #region Editing
     /// <summary>The editor open in the focused cell, or null.</summary>
     public BaseEdit ActiveEditor { get { return mEditor; } }
-    public bool IsEditing { get { return mEditor != null; } }
 
     /// <summary>Opens the focused cell's editor unless the column, the view or ShowingEditor forbids it.</summary>
     public void ShowEditor()
@@ -550,7 +541,6 @@ namespace DevExpress.XtraGrid.Views.Grid
       GridControl?.Controls.Remove(editor);
       editor.Dispose();
       if (hadFocus) GridControl?.Focus();
-      HiddenEditor?.Invoke(this, EventArgs.Empty);
       Invalidate();
     }
 
@@ -737,8 +727,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     /// <summary>Repaints one cell (with its current value).</summary>
     public void RefreshRowCell(int rowHandle, GridColumn column) { InvalidateRowCell(rowHandle, column); }
 
-    public void RefreshRow(int rowHandle) { InvalidateRow(rowHandle); }
-
     internal void Draw(Graphics g, Rectangle clip)
     {
       g.Clear(SystemColors.Window);
@@ -883,7 +871,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         ShowEditor();
         (mEditor as CheckEdit)?.Toggle();
       }
-      else if (mDownOnFocusedCell || OptionsBehavior.EditorShowMode == EditorShowMode.MouseUp && item is RepositoryItemButtonEdit)
+      else if (mDownOnFocusedCell || OptionsBehavior.EditorShowMode == EditorShowMode.MouseDown)
         ShowEditor();
     }
 
