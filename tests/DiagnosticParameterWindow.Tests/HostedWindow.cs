@@ -130,6 +130,34 @@ namespace DiagnosticParameterWindow.Tests
       return null;
     }
 
+    /// <summary>Calls a non-public instance method (an event raiser of a control, a layout helper of the grid).</summary>
+    public static object Call(object target, string method, params object[] args)
+    {
+      for (var type = target.GetType(); type != null; type = type.BaseType)
+      {
+        var info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+        if (info != null)
+          return info.Invoke(target, args);
+      }
+      throw new MissingMethodException(target.GetType().Name, method);
+    }
+
+    /// <summary>A non-public property value.</summary>
+    public static T Property<T>(object target, string property)
+    {
+      return (T)target.GetType().GetProperty(property, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+    }
+
+    /// <summary>The mouse resting at a point of a control: the tool tip that then shows (or null).</summary>
+    public string ToolTipAt(Control control, System.Drawing.Point point)
+    {
+      var controller = Get<DevExpress.Utils.ToolTipController>("mToolTipController");
+      Call(control, "OnMouseLeave", EventArgs.Empty);
+      Call(control, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, point.X, point.Y, 0));
+      PumpUntil(() => Property<DevExpress.Utils.ToolTipControlInfo>(controller, "ShownInfo") != null, 1500);
+      return Property<DevExpress.Utils.ToolTipControlInfo>(controller, "ShownInfo")?.Text;
+    }
+
     /// <summary>A mouse click's effect on a control (a check box toggles, a button clicks).</summary>
     public static void Click(Control control)
     {
