@@ -23,7 +23,7 @@ namespace DiagnosticParameterWindow.Tests
       return view.ActiveEditor;
     }
 
-    private static Point CellCenter(HostedWindow host, int rowHandle, string column)
+    internal static Point CellCenter(HostedWindow host, int rowHandle, string column)
     {
       var bounds = (Rectangle)HostedWindow.Call(View(host), "CellBounds", rowHandle, host.Get<GridColumn>(column));
       return new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2);

@@ -149,13 +149,26 @@ namespace DiagnosticParameterWindow.Tests
     }
 
     /// <summary>The mouse resting at a point of a control: the tool tip that then shows (or null).</summary>
-    public string ToolTipAt(Control control, System.Drawing.Point point)
+    public DevExpress.Utils.ToolTipControlInfo ToolTipInfoAt(Control control, System.Drawing.Point point)
     {
       var controller = Get<DevExpress.Utils.ToolTipController>("mToolTipController");
       Call(control, "OnMouseLeave", EventArgs.Empty);
       Call(control, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, point.X, point.Y, 0));
       PumpUntil(() => Property<DevExpress.Utils.ToolTipControlInfo>(controller, "ShownInfo") != null, 1500);
-      return Property<DevExpress.Utils.ToolTipControlInfo>(controller, "ShownInfo")?.Text;
+      return Property<DevExpress.Utils.ToolTipControlInfo>(controller, "ShownInfo");
+    }
+
+    public string ToolTipAt(Control control, System.Drawing.Point point)
+    {
+      return ToolTipInfoAt(control, point)?.Text;
+    }
+
+    /// <summary>A left click (press and release) at a point of a control.</summary>
+    public static void ClickAt(Control control, System.Drawing.Point point)
+    {
+      Call(control, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
+      Call(control, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
+      Pump();
     }
 
     /// <summary>A mouse click's effect on a control (a check box toggles, a button clicks).</summary>
