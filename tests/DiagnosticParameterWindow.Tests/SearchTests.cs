@@ -215,15 +215,19 @@ namespace DiagnosticParameterWindow.Tests
         var box = Box(host);
         TypeAndEnter(host, "engine");
         host.Side.Dirty = false;
+        Focus(host, 1);
+        View(host).SelectRow(1);
+
+        TypeAndEnter(host, "");
+        ClickButton(host, "mToolStripSelectAll");
+        Assert.Equal("1|1", Result(host));
+
+        // The clear button empties the box.
+        box.MaskBox.Text = "engine";
         box.PerformClick(box.Properties.Buttons.First(b => b.Kind == ButtonPredefines.Delete));
         Assert.Null(box.EditValue);
         Assert.Equal("", box.MaskBox.Text);
-
-        Focus(host, 1);
-        View(host).SelectRow(1);
-        TypeAndEnter(host, "");
         ClickButton(host, "mToolStripSearchNext");
-        ClickButton(host, "mToolStripSelectAll");
         Assert.Equal("1|1", Result(host));
         Assert.False(host.Side.Dirty);
         Assert.Equal(4, host.Window.RecentSearchItems.Items.Count);
