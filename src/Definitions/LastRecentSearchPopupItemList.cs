@@ -105,8 +105,13 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow.Definitions
     /// </summary>
     public override void AddItemFirst( SearchPopupItem item )
     {
-      // A text that is already in the list as a text item is not added again and keeps its place.
-      if ( Items.FirstOrDefault( (i) => i.Text == item.Text && i is SearchPopupTextItem ) == null )
+      // A text that is already in the list as a text item is not added again; it moves to the top.
+      var existing = Items.FirstOrDefault( (i) => i.Text == item.Text && i is SearchPopupTextItem );
+      if ( existing != null )
+      {
+        UserSelectedItem( existing );
+      }
+      else
       {
         // When the list is full, the last text item is dropped so the option entries stay. If
         // there is no text item, nothing is removed before the base call.

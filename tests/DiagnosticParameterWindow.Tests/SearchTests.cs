@@ -193,10 +193,6 @@ namespace DiagnosticParameterWindow.Tests
         Assert.Equal(new[] { "Match Case", "Match Whole Word" }, items.Skip(12).Select(i => i.Text));
         Key(box, Keys.Escape);
 
-        TypeAndEnter(host, "text 5");
-        Assert.Equal(14, host.Window.RecentSearchItems.Items.Count);
-        Assert.Single(host.Window.RecentSearchItems.Items, i => i.Text == "text 5");
-
         // Down with the drop-down closed walks the recent texts; Enter searches the chosen one, which goes to the top.
         box.PerformClick(box.Properties.Buttons.First(b => b.Kind == ButtonPredefines.Delete));
         Key(box, Keys.Down);
@@ -204,6 +200,12 @@ namespace DiagnosticParameterWindow.Tests
         Assert.Equal("text 11", box.Text);
         Enter(box);
         Assert.Equal(new[] { "text 11", "text 12", "text 10" }, host.Window.RecentSearchItems.Items.Take(3).Select(i => i.Text));
+
+        // A text typed and searched again is not added twice; it goes to the top.
+        TypeAndEnter(host, "text 5");
+        Assert.Equal(14, host.Window.RecentSearchItems.Items.Count);
+        Assert.Single(host.Window.RecentSearchItems.Items, i => i.Text == "text 5");
+        Assert.Equal("text 5", host.Window.RecentSearchItems.Items[0].Text);
       }
     }
 

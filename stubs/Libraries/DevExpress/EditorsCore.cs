@@ -14,13 +14,13 @@ namespace DevExpress.XtraEditors.Repository
     public virtual void BeginInit() { }
     public virtual void EndInit() { }
     /// <summary>Creates the editor control that edits a value with these settings.</summary>
-    public virtual BaseEdit CreateEditor() { return new TextEdit(); }
+    internal virtual BaseEdit CreateEditor() { return new TextEdit(); }
 
     /// <summary>The editor control these settings belong to (null for settings shared by a grid column).</summary>
     internal BaseEdit OwnerEdit { get; set; }
 
     /// <summary>Lets the owning editor show a changed setting.</summary>
-    protected void OnPropertiesChanged() { OwnerEdit?.OnPropertiesChanged(); }
+    internal void OnPropertiesChanged() { OwnerEdit?.OnPropertiesChanged(); }
   }
 
   public partial class RepositoryItemTextEdit : RepositoryItem
@@ -29,7 +29,7 @@ namespace DevExpress.XtraEditors.Repository
 
   public partial class RepositoryItemButtonEdit : RepositoryItemTextEdit
   {
-    public override BaseEdit CreateEditor() { return new ButtonEdit(); }
+    internal override BaseEdit CreateEditor() { return new ButtonEdit(); }
   }
 
   public partial class RepositoryItemPopupBase : RepositoryItemButtonEdit
@@ -38,12 +38,12 @@ namespace DevExpress.XtraEditors.Repository
 
   public partial class RepositoryItemPopupContainerEdit : RepositoryItemPopupBase
   {
-    public override BaseEdit CreateEditor() { return new PopupContainerEdit(); }
+    internal override BaseEdit CreateEditor() { return new PopupContainerEdit(); }
   }
 
   public partial class RepositoryItemCheckEdit : RepositoryItem
   {
-    public override BaseEdit CreateEditor() { return new CheckEdit(); }
+    internal override BaseEdit CreateEditor() { return new CheckEdit(); }
   }
 }
 
@@ -56,10 +56,10 @@ namespace DevExpress.XtraEditors
   {
     private RepositoryItem mProperties;
 
-    public BaseEdit() { }
+    internal BaseEdit() { }
 
     /// <summary>The settings; an editor made without a repository item creates its own.</summary>
-    public RepositoryItem Properties
+    internal RepositoryItem Properties
     {
       get
       {
@@ -68,14 +68,14 @@ namespace DevExpress.XtraEditors
       }
     }
 
-    protected virtual RepositoryItem CreateRepositoryItem() { return new RepositoryItemTextEdit(); }
+    internal virtual RepositoryItem CreateRepositoryItem() { return new RepositoryItemTextEdit(); }
 
     private object mEditValue;
     private int mLockUpdate;
     private bool mDisplayPending;
 
     /// <summary>Raised after EditValue changed (by code or by the user).</summary>
-    public event EventHandler EditValueChanged;
+    internal event EventHandler EditValueChanged;
 
     /// <summary>The edited value (any object); setting it shows its display text and raises EditValueChanged on a change.</summary>
     [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -93,7 +93,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>Sets the value; updateDisplay false when the value comes from the editor's own display (typing).</summary>
-    protected void SetEditValue(object value, bool updateDisplay)
+    internal void SetEditValue(object value, bool updateDisplay)
     {
       if (Equals(mEditValue, value)) return;
       mEditValue = value;
@@ -102,7 +102,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>Shows the current value; deferred while BeginUpdate is active.</summary>
-    protected void RefreshDisplay()
+    private void RefreshDisplay()
     {
       if (mLockUpdate > 0) { mDisplayPending = true; return; }
       mDisplayPending = false;
@@ -111,7 +111,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>Puts the display text of the value on screen (the text editor overrides it).</summary>
-    protected virtual void UpdateDisplay() { }
+    internal virtual void UpdateDisplay() { }
 
     protected virtual void OnEditValueChanged()
     {
@@ -129,38 +129,38 @@ namespace DevExpress.XtraEditors
       if (mLockUpdate == 0) { if (mDisplayPending) RefreshDisplay(); Invalidate(true); }
     }
 
-    protected bool IsUpdateLocked { get { return mLockUpdate > 0; } }
+    internal bool IsUpdateLocked { get { return mLockUpdate > 0; } }
 
     /// <summary>Called by the repository item when one of its settings changed.</summary>
-    protected internal virtual void OnPropertiesChanged() { if (mLockUpdate == 0) { PerformLayout(); Invalidate(true); } }
+    internal virtual void OnPropertiesChanged() { if (mLockUpdate == 0) { PerformLayout(); Invalidate(true); } }
   }
 
   public partial class TextEdit : BaseEdit
   {
-    public new RepositoryItemTextEdit Properties { get { return (RepositoryItemTextEdit)base.Properties; } }
+    internal new RepositoryItemTextEdit Properties { get { return (RepositoryItemTextEdit)base.Properties; } }
   }
 
   public partial class ButtonEdit : TextEdit
   {
-    protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemButtonEdit(); }
-    public new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
+    internal override RepositoryItem CreateRepositoryItem() { return new RepositoryItemButtonEdit(); }
+    internal new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
   }
 
   public partial class PopupBaseEdit : ButtonEdit
   {
-    protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPopupBase(); }
-    public new RepositoryItemPopupBase Properties { get { return (RepositoryItemPopupBase)base.Properties; } }
+    internal override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPopupBase(); }
+    internal new RepositoryItemPopupBase Properties { get { return (RepositoryItemPopupBase)base.Properties; } }
   }
 
   public partial class PopupContainerEdit : PopupBaseEdit
   {
-    protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPopupContainerEdit(); }
+    internal override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPopupContainerEdit(); }
     public new RepositoryItemPopupContainerEdit Properties { get { return (RepositoryItemPopupContainerEdit)base.Properties; } }
   }
 
-  public partial class CheckEdit : BaseEdit
+  internal partial class CheckEdit : BaseEdit
   {
-    protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemCheckEdit(); }
+    internal override RepositoryItem CreateRepositoryItem() { return new RepositoryItemCheckEdit(); }
     public new RepositoryItemCheckEdit Properties { get { return (RepositoryItemCheckEdit)base.Properties; } }
   }
 }
@@ -170,12 +170,11 @@ namespace DevExpress.XtraEditors.Controls
   using System.Collections.ObjectModel;
   using System.Drawing;
 
-  public enum ButtonPredefines { Glyph, Ellipsis, Combo, Delete, DropDown, OK, Close, Plus, Minus, Search, Clear }
+  public enum ButtonPredefines { Glyph, Ellipsis, Combo, Delete, DropDown, OK, Close, Plus, Minus, Clear }
 
   /// <summary>A button shown in a button editor.</summary>
   public partial class EditorButton
   {
-    public EditorButton() : this(ButtonPredefines.Ellipsis) { }
 
     public EditorButton(ButtonPredefines kind)
     {
@@ -205,17 +204,17 @@ namespace DevExpress.XtraEditors.Controls
     }
 
     public ButtonPredefines Kind { get; set; }
-    public string Caption { get; set; }
-    public int Width { get; set; }
+    internal string Caption { get; set; }
+    internal int Width { get; set; }
     private bool mEnabled;
     /// <summary>Disabled buttons are drawn grayed and can't be pressed; a change calls OnChanged.</summary>
     public bool Enabled { get { return mEnabled; } set { if (mEnabled == value) return; mEnabled = value; OnChanged(); } }
     partial void OnChanged();
-    public bool Visible { get; set; }
-    public bool IsLeft { get; set; }
-    public EditorButtonImageOptions ImageOptions { get; set; } = new EditorButtonImageOptions();
-    public string ToolTip { get; set; }
-    public object Tag { get; set; }
+    internal bool Visible { get; set; }
+    internal bool IsLeft { get; set; }
+    internal EditorButtonImageOptions ImageOptions { get; set; } = new EditorButtonImageOptions();
+    internal string ToolTip { get; set; }
+    internal object Tag { get; set; }
   }
 
   public partial class EditorButtonImageOptions
@@ -256,7 +255,7 @@ namespace DevExpress.Utils
   public partial class KeyShortcut
   {
     public KeyShortcut(System.Windows.Forms.Keys key) { Key = key; }
-    public System.Windows.Forms.Keys Key { get; }
+    internal System.Windows.Forms.Keys Key { get; }
   }
 
   public partial class AppearanceObject
@@ -272,5 +271,5 @@ namespace DevExpress.Utils
   {
   }
 
-  public enum ToolTipAnchor { Default, Object, Cursor }
+  public enum ToolTipAnchor { Default }
 }

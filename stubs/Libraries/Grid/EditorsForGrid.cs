@@ -22,7 +22,7 @@ namespace DevExpress.XtraEditors
   }
 
   /// <summary>A check box editor; EditValue is a bool (null shows the NullStyle).</summary>
-  public partial class CheckEdit
+  internal partial class CheckEdit
   {
     public CheckEdit()
     {
