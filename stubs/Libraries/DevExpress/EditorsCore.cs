@@ -175,7 +175,6 @@ namespace DevExpress.XtraEditors.Controls
   /// <summary>A button shown in a button editor.</summary>
   public partial class EditorButton
   {
-
     public EditorButton(ButtonPredefines kind)
     {
       Kind = kind;
@@ -199,7 +198,6 @@ namespace DevExpress.XtraEditors.Controls
       Visible = visible;
       IsLeft = isLeft;
       ImageOptions = imageOptions ?? new EditorButtonImageOptions();
-      ToolTip = toolTip;
       Tag = tag;
     }
 
@@ -213,7 +211,6 @@ namespace DevExpress.XtraEditors.Controls
     internal bool Visible { get; set; }
     internal bool IsLeft { get; set; }
     internal EditorButtonImageOptions ImageOptions { get; set; } = new EditorButtonImageOptions();
-    internal string ToolTip { get; set; }
     internal object Tag { get; set; }
   }
 

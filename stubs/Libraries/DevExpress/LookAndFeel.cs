@@ -13,7 +13,7 @@ namespace DevExpress.LookAndFeel
     private bool mUseDefault = true, mUseXPTheme;
     private string mSkinName = string.Empty;
 
-    public event EventHandler Changed;
+    internal event EventHandler Changed;
 
     public LookAndFeelStyle Style { get { return mStyle; } set { Set(ref mStyle, value); } }
     /// <summary>True: the control follows the application's default settings instead of its own.</summary>
@@ -23,7 +23,7 @@ namespace DevExpress.LookAndFeel
     public string SkinName { get { return mSkinName; } set { Set(ref mSkinName, value ?? string.Empty); } }
 
     /// <summary>The style in effect: the own Style, or UltraFlat (the default) while UseDefaultLookAndFeel is set.</summary>
-    public LookAndFeelStyle ActiveStyle { get { return mUseDefault ? LookAndFeelStyle.UltraFlat : mStyle; } }
+    internal LookAndFeelStyle ActiveStyle { get { return mUseDefault ? LookAndFeelStyle.UltraFlat : mStyle; } }
 
     private void Set<T>(ref T field, T value)
     {

@@ -18,8 +18,7 @@ namespace DevExpress.XtraEditors.Controls
   /// <summary>Raised before the typed text becomes the editor's value; Cancel keeps the old value, NewValue may be replaced.</summary>
   public partial class ChangingEventArgs : CancelEventArgs
   {
-    public ChangingEventArgs(object oldValue, object newValue) { OldValue = oldValue; NewValue = newValue; }
-    public object OldValue { get; }
+    internal ChangingEventArgs(object newValue) { NewValue = newValue; }
     public object NewValue { get; set; }
   }
 
@@ -43,7 +42,7 @@ namespace DevExpress.XtraEditors.Drawing
   /// <summary>The button of a button editor that was clicked.</summary>
   public partial class EditorButtonObjectInfoArgs : EventArgs
   {
-    public EditorButtonObjectInfoArgs(EditorButton button) { Button = button; }
+    internal EditorButtonObjectInfoArgs(EditorButton button) { Button = button; }
     public EditorButton Button { get; }
   }
 }

@@ -35,14 +35,11 @@ namespace DevExpress.XtraEditors
 
     public bool Checked { get { return EditValue is bool b && b; } set { EditValue = value; } }
 
-    public event EventHandler CheckedChanged;
-
-    /// <summary>Switches the state as a user click does: raises CheckedChanged here and on the repository item.</summary>
+    /// <summary>Switches the state as a user click does: raises CheckedChanged on the repository item.</summary>
     public void Toggle()
     {
       if (Properties.ReadOnly || !Enabled) return;
       Checked = !Checked;
-      CheckedChanged?.Invoke(this, EventArgs.Empty);
       Properties.RaiseCheckedChanged(this);
     }
 
@@ -103,7 +100,7 @@ namespace DevExpress.XtraEditors.Repository
     /// <summary>Raised when one of the buttons is pressed (in an editor or in a grid cell).</summary>
     public event ButtonPressedEventHandler ButtonClick;
 
-    internal void RaiseButtonClick(object sender, EditorButton button) { ButtonClick?.Invoke(sender, new ButtonPressedEventArgs(button)); }
+    internal void RaiseButtonClick(object sender) { ButtonClick?.Invoke(sender, new ButtonPressedEventArgs()); }
   }
 
   public partial class RepositoryItemCheckEdit

@@ -106,7 +106,7 @@ namespace DevExpress.XtraGrid.Columns
   {
     private readonly GridView mView;
 
-    public GridColumnCollection(GridView view) { mView = view; }
+    internal GridColumnCollection(GridView view) { mView = view; }
 
     public void AddRange(GridColumn[] columns)
     {

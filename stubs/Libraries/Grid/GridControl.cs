@@ -33,8 +33,8 @@ namespace DevExpress.XtraGrid
   /// <summary>Shows its MainView (a GridView) over DataSource (a list, e.g. a BindingSource).</summary>
   public partial class GridControl : Control, ISupportInitialize
   {
-    public const int InvalidRowHandle = int.MinValue;
-    public const int NewItemRowHandle = int.MinValue + 1;
+    internal const int InvalidRowHandle = int.MinValue;
+    internal const int NewItemRowHandle = int.MinValue + 1;
 
     private object mDataSource;
     private IList mList;
@@ -197,7 +197,6 @@ namespace DevExpress.XtraGrid
     protected override void OnKeyDown(KeyEventArgs e)
     {
       ProcessGridKey?.Invoke(this, e);
-      if (!e.Handled) mMainView?.RaiseKeyDown(e);
       if (!e.Handled) View?.ProcessKey(e);
       base.OnKeyDown(e);
     }
@@ -211,7 +210,6 @@ namespace DevExpress.XtraGrid
     protected override void OnKeyPress(KeyPressEventArgs e)
     {
       base.OnKeyPress(e);
-      mMainView?.RaiseKeyPress(e);
       if (!e.Handled) View?.ProcessChar(e);
     }
 
@@ -360,11 +358,11 @@ namespace DevExpress.Utils
     private Point mPosition;
     private ToolTipControlInfo mShown;
 
-    public ToolTipController() { mTimer.Tick += Timer_Tick; }
+    internal ToolTipController() { mTimer.Tick += Timer_Tick; }
     public ToolTipController(IContainer container) : this() { container?.Add(this); }
 
     public int InitialDelay { get; set; } = 500;
-    public int AutoPopDelay { get; set; } = 5000;
+    internal int AutoPopDelay { get; set; } = 5000;
 
     public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
 

@@ -108,15 +108,13 @@ namespace Vector.Common.DevExpress
   public partial class XtraGridKeyboardNavigationService
   {
     private readonly GridView mView;
-    private int mEditRowHandle = GridControl.InvalidRowHandle;
     private GridColumn mEditColumn;
 
     public XtraGridKeyboardNavigationService(GridView view) { mView = view; }
 
-    /// <summary>Remembers the cell whose editor opened.</summary>
+    /// <summary>Remembers the column of the cell whose editor opened.</summary>
     public void GridViewShownEditor()
     {
-      mEditRowHandle = mView.FocusedRowHandle;
       mEditColumn = mView.FocusedColumn;
     }
 

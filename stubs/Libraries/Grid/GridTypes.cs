@@ -2,7 +2,6 @@
 // grid string ids, menus, appearances and the mask and view info types of the editors that the grid uses.
 using System;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils;
@@ -15,15 +14,15 @@ namespace DevExpress.Utils
 
   /// <summary>When a click opens a cell's editor: on release over the already focused cell (MouseUp and the others, so a
   /// press can start a drag), or on a click on any editable cell (MouseDown).</summary>
-  public enum EditorShowMode { Default, MouseDown, MouseUp, Click, MouseDownFocused }
+  public enum EditorShowMode { Default, MouseDown, MouseUp }
 
-  public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning }
+  public enum ToolTipIconType { None, Error, Exclamation, Hand, Warning }
 
   public partial class AppearanceOptions
   {
     public bool UseBackColor { get; set; }
     public bool UseForeColor { get; set; }
-    public bool UseFont { get; set; }
+    internal bool UseFont { get; set; }
   }
 
   /// <summary>Colours and font of a painted element; unset values come from the parent appearance.</summary>
@@ -32,7 +31,7 @@ namespace DevExpress.Utils
     private Color mBackColor = Color.Empty, mForeColor = Color.Empty;
     private Font mFont;
 
-    public AppearanceObject() { }
+    internal AppearanceObject() { }
     internal AppearanceObject(AppearanceObject parent) { Parent = parent; }
 
     internal AppearanceObject Parent { get; set; }
@@ -72,15 +71,15 @@ namespace DevExpress.Utils
   public partial class ToolTipControlInfo
   {
     public ToolTipControlInfo(object obj, string text) { Object = obj; Text = text; }
-    public object Object { get; set; }
-    public string Text { get; set; }
+    internal object Object { get; set; }
+    internal string Text { get; set; }
     public ToolTipIconType IconType { get; set; }
   }
 
   public partial class ToolTipControllerGetActiveObjectInfoEventArgs : EventArgs
   {
-    public ToolTipControllerGetActiveObjectInfoEventArgs(Control control, Point position) { SelectedControl = control; ControlMousePosition = position; }
-    public Control SelectedControl { get; }
+    internal ToolTipControllerGetActiveObjectInfoEventArgs(Control control, Point position) { SelectedControl = control; ControlMousePosition = position; }
+    internal Control SelectedControl { get; }
     public Point ControlMousePosition { get; }
     public ToolTipControlInfo Info { get; set; }
   }
@@ -93,26 +92,26 @@ namespace DevExpress.Utils.Menu
   /// <summary>A menu command; Click runs its action.</summary>
   public partial class DXMenuItem
   {
-    public DXMenuItem() { }
-    public DXMenuItem(string caption, EventHandler click = null) { Caption = caption; if (click != null) Click += click; }
-    public string Caption { get; set; }
+    internal DXMenuItem() { }
+    internal DXMenuItem(string caption, EventHandler click = null) { Caption = caption; if (click != null) Click += click; }
+    internal string Caption { get; set; }
     public object Tag { get; set; }
-    public bool Enabled { get; set; } = true;
-    public bool BeginGroup { get; set; }
-    public event EventHandler Click;
+    internal bool Enabled { get; set; } = true;
+    internal bool BeginGroup { get; set; }
+    internal event EventHandler Click;
     internal void PerformClick() { Click?.Invoke(this, EventArgs.Empty); }
   }
 
-  public partial class DXMenuCheckItem : DXMenuItem
+  internal partial class DXMenuCheckItem : DXMenuItem
   {
     public DXMenuCheckItem(string caption, bool check, EventHandler click = null) : base(caption, click) { Checked = check; }
     public bool Checked { get; set; }
   }
 
-  public partial class DXMenuItemCollection : Collection<DXMenuItem> { }
+  internal partial class DXMenuItemCollection : Collection<DXMenuItem> { }
 
   /// <summary>A context menu; Show builds a ContextMenuStrip from the items.</summary>
-  public partial class DXPopupMenu : DXMenuItem
+  internal partial class DXPopupMenu : DXMenuItem
   {
     public DXMenuItemCollection Items { get; } = new DXMenuItemCollection();
   }
@@ -122,10 +121,7 @@ namespace DevExpress.Data
 {
   public partial class SelectionChangedEventArgs : EventArgs
   {
-    public SelectionChangedEventArgs() : this(CollectionChangeAction.Refresh, int.MinValue) { }
-    public SelectionChangedEventArgs(CollectionChangeAction action, int controllerRow) { Action = action; ControllerRow = controllerRow; }
-    public CollectionChangeAction Action { get; }
-    public int ControllerRow { get; }
+    internal SelectionChangedEventArgs() { }
   }
 
   public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
@@ -138,7 +134,7 @@ namespace DevExpress.XtraEditors.Controls
 
   public partial class BaseContainerValidateEditorEventArgs : EventArgs
   {
-    public BaseContainerValidateEditorEventArgs(object value) { Value = value; }
+    internal BaseContainerValidateEditorEventArgs(object value) { Value = value; }
     public object Value { get; set; }
     public bool Valid { get; set; } = true;
     public string ErrorText { get; set; }
@@ -148,8 +144,7 @@ namespace DevExpress.XtraEditors.Controls
 
   public partial class ButtonPressedEventArgs : EventArgs
   {
-    public ButtonPressedEventArgs(EditorButton button) { Button = button; }
-    public EditorButton Button { get; }
+    internal ButtonPressedEventArgs() { }
   }
 
   public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);
@@ -157,7 +152,7 @@ namespace DevExpress.XtraEditors.Controls
 
 namespace DevExpress.XtraEditors.Mask
 {
-  public enum MaskType { None, Numeric, RegEx, Simple, DateTime }
+  public enum MaskType { None, Numeric, RegEx }
 
   /// <summary>The input mask of a text editor: Numeric masks accept digits (and a leading minus unless EditMask is "d"/unsigned).</summary>
   public partial class MaskProperties
@@ -166,7 +161,7 @@ namespace DevExpress.XtraEditors.Mask
     public string EditMask { get; set; } = string.Empty;
 
     /// <summary>True when the text may stand in the editor under this mask.</summary>
-    public bool IsValidText(string text)
+    internal bool IsValidText(string text)
     {
       if (MaskType == MaskType.RegEx && !string.IsNullOrEmpty(EditMask))
         return System.Text.RegularExpressions.Regex.IsMatch(text ?? "", "^(?:" + EditMask + ")$");
@@ -183,14 +178,12 @@ namespace DevExpress.XtraEditors.ViewInfo
   /// <summary>Layout of an editor painted in a cell (coordinates relative to the cell).</summary>
   public partial class BaseEditViewInfo
   {
-    public BaseEditViewInfo(RepositoryItem item, Rectangle bounds) { Item = item; Bounds = bounds; }
-    public RepositoryItem Item { get; }
-    public Rectangle Bounds { get; }
+    internal BaseEditViewInfo() { }
   }
 
   public partial class TextEditViewInfo : BaseEditViewInfo
   {
-    public TextEditViewInfo(RepositoryItem item, Rectangle bounds, Rectangle contextImageBounds) : base(item, bounds) { ContextImageBounds = contextImageBounds; }
+    internal TextEditViewInfo(Rectangle contextImageBounds) { ContextImageBounds = contextImageBounds; }
     /// <summary>Where the context image is drawn, relative to the cell; empty without an image.</summary>
     public Rectangle ContextImageBounds { get; }
   }
@@ -200,7 +193,7 @@ namespace DevExpress.XtraGrid.Localization
 {
   public enum GridStringId { MenuColumnBestFit, MenuColumnBestFitAllColumns }
 
-  public static partial class GridLocalizer
+  internal static partial class GridLocalizer
   {
     public static string GetString(GridStringId id)
     {
@@ -215,25 +208,22 @@ namespace DevExpress.XtraGrid.Localization
 
 namespace DevExpress.XtraGrid.Menu
 {
-  public partial class GridViewMenu : DevExpress.Utils.Menu.DXPopupMenu
+  internal partial class GridViewMenu : DevExpress.Utils.Menu.DXPopupMenu
   {
-    public GridViewMenu(DevExpress.XtraGrid.Views.Grid.GridView view) { View = view; }
-    public DevExpress.XtraGrid.Views.Grid.GridView View { get; }
   }
 }
 
 namespace DevExpress.XtraGrid.Views.Base
 {
-  public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedRow, ShowForFocusedCell, ShowOnlyInEditor }
-  public enum ShowFilterPanelMode { Default, ShowAlways, Never }
+  public enum ShowButtonModeEnum { Default, ShowAlways, ShowOnlyInEditor }
+  public enum ShowFilterPanelMode { Default, Never }
 
   public partial class CustomColumnDisplayTextEventArgs : EventArgs
   {
-    public CustomColumnDisplayTextEventArgs(GridColumn column, int listSourceRowIndex, object value, string displayText)
-    { Column = column; ListSourceRowIndex = listSourceRowIndex; Value = value; DisplayText = displayText; }
+    internal CustomColumnDisplayTextEventArgs(GridColumn column, int listSourceRowIndex, string displayText)
+    { Column = column; ListSourceRowIndex = listSourceRowIndex; DisplayText = displayText; }
     public GridColumn Column { get; }
     public int ListSourceRowIndex { get; }
-    public object Value { get; }
     public string DisplayText { get; set; }
   }
 
@@ -244,27 +234,27 @@ namespace DevExpress.XtraGrid.Views.Base
   {
     private readonly Action<RowCellCustomDrawEventArgs> mDefaultDraw;
 
-    public RowCellCustomDrawEventArgs(Graphics graphics, Rectangle bounds, int rowHandle, GridColumn column, RepositoryItem item,
+    internal RowCellCustomDrawEventArgs(Graphics graphics, Rectangle bounds, int rowHandle, GridColumn column, RepositoryItem item,
       AppearanceObject appearance, object cellValue, string displayText, Action<RowCellCustomDrawEventArgs> defaultDraw)
     {
       Graphics = graphics; Bounds = bounds; RowHandle = rowHandle; Column = column; RepositoryItem = item;
       Appearance = appearance; CellValue = cellValue; DisplayText = displayText; mDefaultDraw = defaultDraw;
     }
 
-    public Graphics Graphics { get; }
-    public Rectangle Bounds { get; }
+    internal Graphics Graphics { get; }
+    internal Rectangle Bounds { get; }
     public int RowHandle { get; }
     public GridColumn Column { get; }
-    public RepositoryItem RepositoryItem { get; }
-    public AppearanceObject Appearance { get; }
-    public object CellValue { get; }
-    public string DisplayText { get; set; }
-    public bool Handled { get; set; }
+    internal RepositoryItem RepositoryItem { get; }
+    internal AppearanceObject Appearance { get; }
+    internal object CellValue { get; }
+    internal string DisplayText { get; set; }
+    internal bool Handled { get; set; }
     /// <summary>True: the default painting draws the cell grayed (gray text, inactive check box and buttons).</summary>
     internal bool Disabled { get; set; }
 
     /// <summary>Paints the cell the default way now (once) and marks the event handled.</summary>
-    public void DefaultDraw()
+    internal void DefaultDraw()
     {
       if (Handled) return;
       Handled = true;
@@ -276,36 +266,35 @@ namespace DevExpress.XtraGrid.Views.Base
 
   public partial class FocusedRowChangedEventArgs : EventArgs
   {
-    public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle) { PrevFocusedRowHandle = prevFocusedRowHandle; FocusedRowHandle = focusedRowHandle; }
-    public int PrevFocusedRowHandle { get; }
-    public int FocusedRowHandle { get; }
+    internal FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle) { PrevFocusedRowHandle = prevFocusedRowHandle; FocusedRowHandle = focusedRowHandle; }
+    internal int PrevFocusedRowHandle { get; }
+    internal int FocusedRowHandle { get; }
   }
 
   public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
 
   public partial class FocusedColumnChangedEventArgs : EventArgs
   {
-    public FocusedColumnChangedEventArgs(GridColumn prevFocusedColumn, GridColumn focusedColumn) { PrevFocusedColumn = prevFocusedColumn; FocusedColumn = focusedColumn; }
-    public GridColumn PrevFocusedColumn { get; }
-    public GridColumn FocusedColumn { get; }
+    internal FocusedColumnChangedEventArgs(GridColumn prevFocusedColumn, GridColumn focusedColumn) { PrevFocusedColumn = prevFocusedColumn; FocusedColumn = focusedColumn; }
+    internal GridColumn PrevFocusedColumn { get; }
+    internal GridColumn FocusedColumn { get; }
   }
 
   public delegate void FocusedColumnChangedEventHandler(object sender, FocusedColumnChangedEventArgs e);
 
   public partial class ValidateRowEventArgs : EventArgs
   {
-    public ValidateRowEventArgs(int rowHandle, object row) { RowHandle = rowHandle; Row = row; }
-    public int RowHandle { get; }
+    internal ValidateRowEventArgs(object row) { Row = row; }
     public object Row { get; }
-    public bool Valid { get; set; } = true;
-    public string ErrorText { get; set; }
+    internal bool Valid { get; set; } = true;
+    internal string ErrorText { get; set; }
   }
 
   public delegate void ValidateRowEventHandler(object sender, ValidateRowEventArgs e);
 
   public partial class RowFilterEventArgs : EventArgs
   {
-    public RowFilterEventArgs(int listSourceRow, bool visible) { ListSourceRow = listSourceRow; Visible = visible; }
+    internal RowFilterEventArgs(int listSourceRow, bool visible) { ListSourceRow = listSourceRow; Visible = visible; }
     public int ListSourceRow { get; }
     public bool Visible { get; set; }
     public bool Handled { get; set; }
@@ -321,11 +310,11 @@ namespace DevExpress.XtraGrid.Views.Grid
   using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
   public enum NewItemRowPosition { None, Top, Bottom }
-  public enum GridMenuType { User, Column, Row }
+  internal enum GridMenuType { User, Column }
 
   public partial class RowCellStyleEventArgs : EventArgs
   {
-    public RowCellStyleEventArgs(int rowHandle, GridColumn column, AppearanceObject appearance) { RowHandle = rowHandle; Column = column; Appearance = appearance; }
+    internal RowCellStyleEventArgs(int rowHandle, GridColumn column, AppearanceObject appearance) { RowHandle = rowHandle; Column = column; Appearance = appearance; }
     public int RowHandle { get; }
     public GridColumn Column { get; }
     public AppearanceObject Appearance { get; }
@@ -335,7 +324,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
   public partial class CustomRowCellEditEventArgs : EventArgs
   {
-    public CustomRowCellEditEventArgs(int rowHandle, GridColumn column, RepositoryItem item) { RowHandle = rowHandle; Column = column; RepositoryItem = item; }
+    internal CustomRowCellEditEventArgs(int rowHandle, GridColumn column, RepositoryItem item) { RowHandle = rowHandle; Column = column; RepositoryItem = item; }
     public int RowHandle { get; }
     public GridColumn Column { get; }
     public RepositoryItem RepositoryItem { get; set; }
@@ -345,25 +334,20 @@ namespace DevExpress.XtraGrid.Views.Grid
 
   public partial class PopupMenuShowingEventArgs : EventArgs
   {
-    public PopupMenuShowingEventArgs(GridMenuType menuType, GridViewMenu menu, GridHitInfo hitInfo, Point point)
-    { MenuType = menuType; Menu = menu; HitInfo = hitInfo; Point = point; }
-    public GridMenuType MenuType { get; }
-    public GridViewMenu Menu { get; set; }
-    public GridHitInfo HitInfo { get; }
-    public Point Point { get; }
-    public bool Allow { get; set; } = true;
+    internal PopupMenuShowingEventArgs(GridMenuType menuType, GridViewMenu menu) { MenuType = menuType; Menu = menu; }
+    internal GridMenuType MenuType { get; }
+    internal GridViewMenu Menu { get; set; }
+    internal bool Allow { get; set; } = true;
   }
 
   public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
 
   public partial class GridMenuItemClickEventArgs : EventArgs
   {
-    public GridMenuItemClickEventArgs(GridColumn column, GridMenuType menuType, DXMenuItem item) { Column = column; MenuType = menuType; DXMenuItem = item; }
-    public GridColumn Column { get; }
-    public GridMenuType MenuType { get; }
+    internal GridMenuItemClickEventArgs(DXMenuItem item) { DXMenuItem = item; }
     public DXMenuItem DXMenuItem { get; }
     /// <summary>True: the grid does not run the item's own action.</summary>
-    public bool Handled { get; set; }
+    internal bool Handled { get; set; }
   }
 
   public delegate void GridMenuItemClickEventHandler(object sender, GridMenuItemClickEventArgs e);
@@ -379,9 +363,9 @@ namespace DevExpress.XtraGrid.Views.Grid
       HideSelectionRow = new AppearanceObject(Row);
     }
     public AppearanceObject Row { get; }
-    public AppearanceObject HeaderPanel { get; }
-    public AppearanceObject FocusedRow { get; }
-    public AppearanceObject SelectedRow { get; }
+    internal AppearanceObject HeaderPanel { get; }
+    internal AppearanceObject FocusedRow { get; }
+    internal AppearanceObject SelectedRow { get; }
     public AppearanceObject HideSelectionRow { get; }
   }
 
@@ -389,7 +373,7 @@ namespace DevExpress.XtraGrid.Views.Grid
   {
     public EditorShowMode EditorShowMode { get; set; }
     public bool ImmediateUpdateRowPosition { get; set; } = true;
-    public bool Editable { get; set; } = true;
+    internal bool Editable { get; set; } = true;
   }
 
   public partial class GridOptionsCustomization
@@ -398,8 +382,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     public bool AllowGroup { get; set; } = true;
     public bool AllowQuickHideColumns { get; set; } = true;
     public bool AllowSort { get; set; } = true;
-    public bool AllowColumnMoving { get; set; } = true;
-    public bool AllowColumnResizing { get; set; } = true;
+    internal bool AllowColumnResizing { get; set; } = true;
   }
 
   public partial class GridOptionsDetail { public bool EnableDetailToolTip { get; set; } }
@@ -421,7 +404,7 @@ namespace DevExpress.XtraGrid.Views.Grid
   public partial class GridOptionsMenu
   {
     /// <summary>False: right clicks on column headers open no menu.</summary>
-    public bool EnableColumnMenu { get; set; } = true;
+    internal bool EnableColumnMenu { get; set; } = true;
     public bool EnableFooterMenu { get; set; } = true;
     public bool EnableGroupPanelMenu { get; set; } = true;
     public DefaultBoolean ShowAddNewSummaryItem { get; set; } = DefaultBoolean.Default;
@@ -440,7 +423,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     public DevExpress.XtraGrid.Views.Base.ShowFilterPanelMode ShowFilterPanelMode { get; set; }
     public bool ShowGroupPanel { get; set; } = true;
     public bool ShowIndicator { get; set; } = true;
-    public bool ShowColumnHeaders { get; set; } = true;
+    internal bool ShowColumnHeaders { get; set; } = true;
   }
 }
 
@@ -453,22 +436,22 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
   /// <summary>What lies under a point of the grid.</summary>
   public partial class GridHitInfo
   {
-    public Point HitPoint { get; internal set; }
+    internal Point HitPoint { get; set; }
     public GridHitTest HitTest { get; internal set; }
     public int RowHandle { get; internal set; } = GridControl.InvalidRowHandle;
     public GridColumn Column { get; internal set; }
     public bool InRow { get { return HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell; } }
-    public bool InRowCell { get { return HitTest == GridHitTest.RowCell; } }
-    public bool InColumn { get { return HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnEdge; } }
+    internal bool InRowCell { get { return HitTest == GridHitTest.RowCell; } }
+    internal bool InColumn { get { return HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnEdge; } }
   }
 
   /// <summary>A painted cell: its bounds in the grid and the layout of its editor.</summary>
   public partial class GridCellInfo
   {
-    public GridCellInfo(int rowHandle, GridColumn column, Rectangle bounds, BaseEditViewInfo viewInfo)
+    internal GridCellInfo(int rowHandle, GridColumn column, Rectangle bounds, BaseEditViewInfo viewInfo)
     { RowHandle = rowHandle; Column = column; Bounds = bounds; ViewInfo = viewInfo; }
-    public int RowHandle { get; }
-    public GridColumn Column { get; }
+    internal int RowHandle { get; }
+    internal GridColumn Column { get; }
     public Rectangle Bounds { get; }
     public BaseEditViewInfo ViewInfo { get; }
     public override bool Equals(object obj) { var o = obj as GridCellInfo; return o != null && o.RowHandle == RowHandle && o.Column == Column; }
@@ -478,9 +461,8 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
   /// <summary>The view's current layout: cells and their editors' layout.</summary>
   public partial class GridViewInfo
   {
-    public GridViewInfo(GridView view) { View = view; }
-    public GridView View { get; }
+    internal GridViewInfo(GridView view) { View = view; }
+    internal GridView View { get; }
     public GridCellInfo GetGridCellInfo(GridHitInfo hitInfo) { return hitInfo == null ? null : View.GetCellInfo(hitInfo.RowHandle, hitInfo.Column); }
-    public GridCellInfo GetGridCellInfo(int rowHandle, GridColumn column) { return View.GetCellInfo(rowHandle, column); }
   }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress grid views (BaseView, ColumnView, GridView): the bound list's rows through the columns,
+// Stand-in for the DevExpress grid views (BaseView, GridView): the bound list's rows through the columns,
 // the new-item row, row filter, selection, focus, cell editing and validation, painting, hit tests and best fit.
 using System;
 using System.Collections;
@@ -44,14 +44,11 @@ namespace DevExpress.XtraGrid.Views.Base
     }
 
     public event EventHandler Click, DoubleClick;
-    public event KeyEventHandler KeyDown, KeyUp;
-    public event KeyPressEventHandler KeyPress;
+    public event KeyEventHandler KeyUp;
 
     internal void RaiseClick() { Click?.Invoke(this, EventArgs.Empty); }
     internal void RaiseDoubleClick() { DoubleClick?.Invoke(this, EventArgs.Empty); }
-    internal void RaiseKeyDown(KeyEventArgs e) { KeyDown?.Invoke(this, e); }
     internal void RaiseKeyUp(KeyEventArgs e) { KeyUp?.Invoke(this, e); }
-    internal void RaiseKeyPress(KeyPressEventArgs e) { KeyPress?.Invoke(this, e); }
 
     public virtual void BeginInit() { }
     public virtual void EndInit() { OnDataSourceChanged(); }
@@ -64,25 +61,23 @@ namespace DevExpress.XtraGrid.Views.Base
       if (--mLockUpdate == 0) LayoutChanged();
     }
 
-    protected bool IsUpdateLocked { get { return mLockUpdate > 0; } }
+    internal bool IsUpdateLocked { get { return mLockUpdate > 0; } }
 
     /// <summary>Recalculates the layout and repaints (deferred while an update is open).</summary>
-    public virtual void LayoutChanged() { if (!IsUpdateLocked) mGrid?.Invalidate(); }
+    internal virtual void LayoutChanged() { if (!IsUpdateLocked) mGrid?.Invalidate(); }
 
-    public void Invalidate() { if (!IsUpdateLocked) mGrid?.Invalidate(); }
+    internal void Invalidate() { if (!IsUpdateLocked) mGrid?.Invalidate(); }
 
     internal virtual void OnDataSourceChanged() { }
     internal virtual void OnListChanged(ListChangedEventArgs e) { }
   }
-
-  public partial class ColumnView : BaseView { }
 }
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
   /// <summary>A table of the bound rows. A data row's handle is its index in the list; the new-item row has
   /// GridControl.NewItemRowHandle.</summary>
-  public partial class GridView : ColumnView
+  public partial class GridView : BaseView
   {
     private readonly List<GridColumn> mVisibleColumns = new List<GridColumn>();
     private readonly List<int> mRows = new List<int>();
@@ -142,14 +137,14 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     #region Data and row handles
     internal IList DataList { get { return GridControl?.DataList; } }
-    public int DataRowCount { get { return DataList?.Count ?? 0; } }
+    internal int DataRowCount { get { return DataList?.Count ?? 0; } }
     /// <summary>Rows shown (passing the filter), the new-item row included.</summary>
-    public int RowCount { get { return mRows.Count; } }
+    internal int RowCount { get { return mRows.Count; } }
     private bool HasNewItemRow { get { return OptionsView.NewItemRowPosition != NewItemRowPosition.None && DataList != null; } }
 
-    public bool IsValidRowHandle(int rowHandle) { return IsDataRow(rowHandle) || (rowHandle == GridControl.NewItemRowHandle && HasNewItemRow); }
+    internal bool IsValidRowHandle(int rowHandle) { return IsDataRow(rowHandle) || (rowHandle == GridControl.NewItemRowHandle && HasNewItemRow); }
     private bool IsDataRow(int rowHandle) { return rowHandle >= 0 && rowHandle < DataRowCount; }
-    public bool IsNewItemRow(int rowHandle) { return rowHandle == GridControl.NewItemRowHandle; }
+    internal bool IsNewItemRow(int rowHandle) { return rowHandle == GridControl.NewItemRowHandle; }
 
     public object GetRow(int rowHandle) { return IsDataRow(rowHandle) ? DataList[rowHandle] : null; }
     public int GetRowHandle(int dataSourceIndex) { return IsDataRow(dataSourceIndex) ? dataSourceIndex : GridControl.InvalidRowHandle; }
@@ -164,7 +159,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     /// <summary>Position among the shown rows; -1 for a row the filter hides (or an invalid handle).</summary>
     public int GetVisibleIndex(int rowHandle) { return mRows.IndexOf(rowHandle); }
-    public int GetVisibleRowHandle(int visibleIndex) { return visibleIndex >= 0 && visibleIndex < mRows.Count ? mRows[visibleIndex] : GridControl.InvalidRowHandle; }
+    internal int GetVisibleRowHandle(int visibleIndex) { return visibleIndex >= 0 && visibleIndex < mRows.Count ? mRows[visibleIndex] : GridControl.InvalidRowHandle; }
 
     public object GetFocusedRow() { return GetRow(FocusedRowHandle); }
     public int GetFocusedDataSourceRowIndex() { return GetDataSourceRowIndex(FocusedRowHandle); }
@@ -177,7 +172,7 @@ namespace DevExpress.XtraGrid.Views.Grid
       return props?.Find(column.FieldName, false);
     }
 
-    public object GetRowCellValue(int rowHandle, GridColumn column)
+    internal object GetRowCellValue(int rowHandle, GridColumn column)
     {
       var row = GetRow(rowHandle);
       var pd = row == null ? null : GetProperty(column);
@@ -198,17 +193,17 @@ namespace DevExpress.XtraGrid.Views.Grid
     }
 
     /// <summary>The text shown in a cell: the value's text, then CustomColumnDisplayText.</summary>
-    public string GetRowCellDisplayText(int rowHandle, GridColumn column)
+    internal string GetRowCellDisplayText(int rowHandle, GridColumn column)
     {
       object value = GetRowCellValue(rowHandle, column);
       string text = value is bool b ? (b ? "Checked" : "Unchecked") : Convert.ToString(value) ?? string.Empty;
-      var e = new CustomColumnDisplayTextEventArgs(column, GetDataSourceRowIndex(rowHandle), value, text);
+      var e = new CustomColumnDisplayTextEventArgs(column, GetDataSourceRowIndex(rowHandle), text);
       CustomColumnDisplayText?.Invoke(this, e);
       return e.DisplayText ?? string.Empty;
     }
 
     /// <summary>The cell's editor settings: the column's ColumnEdit, or what CustomRowCellEdit chooses.</summary>
-    public RepositoryItem GetRowCellRepositoryItem(int rowHandle, GridColumn column)
+    internal RepositoryItem GetRowCellRepositoryItem(int rowHandle, GridColumn column)
     {
       var e = new CustomRowCellEditEventArgs(rowHandle, column, column.ColumnEdit ?? mDefaultEdit);
       CustomRowCellEdit?.Invoke(this, e);
@@ -256,7 +251,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     #region Columns
     internal List<GridColumn> VisibleColumnsList { get { return mVisibleColumns; } }
-    public IList<GridColumn> VisibleColumns { get { return mVisibleColumns.AsReadOnly(); } }
+    internal IList<GridColumn> VisibleColumns { get { return mVisibleColumns.AsReadOnly(); } }
 
     internal void OnColumnAdded(GridColumn column)
     {
@@ -318,21 +313,21 @@ namespace DevExpress.XtraGrid.Views.Grid
     /// <summary>Handles of the selected shown data rows, in display order.</summary>
     public int[] GetSelectedRows() { return mRows.Where(h => IsDataRow(h) && mSelection.Contains(DataList[h])).ToArray(); }
 
-    public bool IsRowSelected(int rowHandle) { var r = GetRow(rowHandle); return r != null && mSelection.Contains(r); }
+    internal bool IsRowSelected(int rowHandle) { var r = GetRow(rowHandle); return r != null && mSelection.Contains(r); }
 
     public void SelectRow(int rowHandle)
     {
       var r = GetRow(rowHandle);
       if (r == null || GetVisibleIndex(rowHandle) < 0 || !mSelection.Add(r)) return;
-      SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Add, rowHandle));
+      SelectionChanged?.Invoke(this, new SelectionChangedEventArgs());
       InvalidateRow(rowHandle);
     }
 
-    public void UnselectRow(int rowHandle)
+    internal void UnselectRow(int rowHandle)
     {
       var r = GetRow(rowHandle);
       if (r == null || !mSelection.Remove(r)) return;
-      SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Remove, rowHandle));
+      SelectionChanged?.Invoke(this, new SelectionChangedEventArgs());
       InvalidateRow(rowHandle);
     }
 
@@ -344,7 +339,7 @@ namespace DevExpress.XtraGrid.Views.Grid
       Invalidate();
     }
 
-    public void SelectAll()
+    internal void SelectAll()
     {
       foreach (int h in mRows) if (IsDataRow(h)) mSelection.Add(DataList[h]);
       SelectionChanged?.Invoke(this, new SelectionChangedEventArgs());
@@ -352,7 +347,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     }
 
     /// <summary>Selects the shown rows between two handles (both included).</summary>
-    public void SelectRange(int startRowHandle, int endRowHandle)
+    internal void SelectRange(int startRowHandle, int endRowHandle)
     {
       int a = GetVisibleIndex(startRowHandle), b = GetVisibleIndex(endRowHandle);
       if (a < 0) a = b;
@@ -414,7 +409,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     /// <summary>Gives the keyboard focus to the grid.</summary>
     public void Focus() { GridControl?.Focus(); }
 
-    public bool IsFocusedView { get { return GridControl != null && GridControl.ContainsFocus; } }
+    internal bool IsFocusedView { get { return GridControl != null && GridControl.ContainsFocus; } }
     #endregion
 
     #region Editing
@@ -422,7 +417,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     public BaseEdit ActiveEditor { get { return mEditor; } }
 
     /// <summary>Opens the focused cell's editor unless the column, the view or ShowingEditor forbids it.</summary>
-    public void ShowEditor()
+    internal void ShowEditor()
     {
       if (mEditor != null || GridControl == null) return;
       int h = FocusedRowHandle;
@@ -489,7 +484,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     }
 
     /// <summary>Raises ValidatingEditor for the editor's value (modified or not); false, with the error text shown, when refused.</summary>
-    public bool ValidateEditor() { object value; return ValidateEditorValue(out value); }
+    internal bool ValidateEditor() { object value; return ValidateEditorValue(out value); }
 
     private bool ValidateEditorValue(out object value)
     {
@@ -519,7 +514,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     }
 
     /// <summary>Posts and closes the editor; false when the value was refused.</summary>
-    public bool CloseEditor()
+    internal bool CloseEditor()
     {
       if (mEditor == null) return true;
       if (!PostEditorCore(false)) return false;
@@ -528,7 +523,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     }
 
     /// <summary>Closes the editor without posting its value.</summary>
-    public void HideEditor()
+    internal void HideEditor()
     {
       var editor = mEditor;
       if (editor == null) return;
@@ -554,7 +549,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
       var row = mModifiedRow;
       if (row == null) return true;
-      var e = new ValidateRowEventArgs(FindRow(row), row);
+      var e = new ValidateRowEventArgs(row);
       ValidateRow?.Invoke(this, e);
       if (!e.Valid)
       {
@@ -570,7 +565,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     }
 
     /// <summary>Drops the edit of the current row: a new row that was not committed is removed again.</summary>
-    public void CancelUpdateCurrentRow()
+    internal void CancelUpdateCurrentRow()
     {
       HideEditor();
       var row = mModifiedRow;
@@ -589,7 +584,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     internal int HeaderHeight { get { return OptionsView.ShowColumnHeaders ? PaintAppearance.HeaderPanel.Font.Height + 8 : 0; } }
     private int ContentWidth { get { return mVisibleColumns.Sum(c => c.VisibleWidth); } }
 
-    public int TopRowIndex
+    internal int TopRowIndex
     {
       get { return mTopIndex; }
       set
@@ -602,7 +597,7 @@ namespace DevExpress.XtraGrid.Views.Grid
       }
     }
 
-    public int LeftCoord
+    internal int LeftCoord
     {
       get { return mLeft; }
       set
@@ -615,7 +610,7 @@ namespace DevExpress.XtraGrid.Views.Grid
       }
     }
 
-    public override void LayoutChanged()
+    internal override void LayoutChanged()
     {
       if (IsUpdateLocked || GridControl == null) return;
       if (mListDirty) { RefreshData(); return; }
@@ -679,8 +674,6 @@ namespace DevExpress.XtraGrid.Views.Grid
       return new Rectangle(x - mLeft, r.Y, column.Width, r.Height);
     }
 
-    public GridHitInfo CalcHitInfo(int x, int y) { return CalcHitInfo(new Point(x, y)); }
-
     /// <summary>What lies at a point of the grid control: a header (or its right edge), a row cell, or empty space.</summary>
     public GridHitInfo CalcHitInfo(Point pt)
     {
@@ -713,16 +706,16 @@ namespace DevExpress.XtraGrid.Views.Grid
       var item = GetRowCellRepositoryItem(rowHandle, column);
       var local = new Rectangle(Point.Empty, bounds.Size);
       BaseEditViewInfo info = item is RepositoryItemTextEdit text
-        ? new TextEditViewInfo(item, local, CellPainter.ContextImageBounds(text, local))
-        : new BaseEditViewInfo(item, local);
+        ? new TextEditViewInfo(CellPainter.ContextImageBounds(text, local))
+        : new BaseEditViewInfo();
       return new GridCellInfo(rowHandle, column, bounds, info);
     }
     #endregion
 
     #region Painting
-    public void InvalidateRow(int rowHandle) { if (!IsUpdateLocked) { var r = RowBounds(rowHandle); if (!r.IsEmpty) GridControl?.Invalidate(new Rectangle(0, r.Y, mDataBounds.Width, r.Height)); } }
+    internal void InvalidateRow(int rowHandle) { if (!IsUpdateLocked) { var r = RowBounds(rowHandle); if (!r.IsEmpty) GridControl?.Invalidate(new Rectangle(0, r.Y, mDataBounds.Width, r.Height)); } }
 
-    public void InvalidateRowCell(int rowHandle, GridColumn column) { if (!IsUpdateLocked) { var r = CellBounds(rowHandle, column); if (!r.IsEmpty) GridControl?.Invalidate(r); } }
+    internal void InvalidateRowCell(int rowHandle, GridColumn column) { if (!IsUpdateLocked) { var r = CellBounds(rowHandle, column); if (!r.IsEmpty) GridControl?.Invalidate(r); } }
 
     /// <summary>Repaints one cell (with its current value).</summary>
     public void RefreshRowCell(int rowHandle, GridColumn column) { InvalidateRowCell(rowHandle, column); }
@@ -840,7 +833,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         if (!b.Enabled) return;
         var ce = new CancelEventArgs();
         ShowingEditor?.Invoke(this, ce);
-        if (!ce.Cancel) item.RaiseButtonClick(GridControl, b);
+        if (!ce.Cancel) item.RaiseButtonClick(GridControl);
         mDownHit = null;
         return;
       }
@@ -878,12 +871,12 @@ namespace DevExpress.XtraGrid.Views.Grid
     private void ShowColumnMenu(GridHitInfo hit, Point pt)
     {
       if (!OptionsMenu.EnableColumnMenu) return;
-      var menu = new GridViewMenu(this);
+      var menu = new GridViewMenu();
       var column = hit.Column;
       if (column != null)
         menu.Items.Add(new DXMenuItem(GridLocalizer.GetString(GridStringId.MenuColumnBestFit), (s, a) => column.BestFit()) { Tag = GridStringId.MenuColumnBestFit });
       menu.Items.Add(new DXMenuItem(GridLocalizer.GetString(GridStringId.MenuColumnBestFitAllColumns), (s, a) => BestFitColumns()) { Tag = GridStringId.MenuColumnBestFitAllColumns });
-      var e = new PopupMenuShowingEventArgs(GridMenuType.Column, menu, hit, pt);
+      var e = new PopupMenuShowingEventArgs(GridMenuType.Column, menu);
       PopupMenuShowing?.Invoke(this, e);
       if (!e.Allow || e.Menu == null || e.Menu.Items.Count == 0) return;
       var strip = new ContextMenuStrip();
@@ -894,7 +887,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         var captured = item;
         ti.Click += (s, a) =>
         {
-          var ce = new GridMenuItemClickEventArgs(column, GridMenuType.Column, captured);
+          var ce = new GridMenuItemClickEventArgs(captured);
           GridMenuItemClick?.Invoke(this, ce);
           if (!ce.Handled) captured.PerformClick();
         };

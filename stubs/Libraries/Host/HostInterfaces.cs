@@ -126,7 +126,7 @@ namespace Vector.CANalyzer.Serialization
   public partial class VersionableAttribute : Attribute
   {
     public VersionableAttribute( int major, int minor, int build ) { Version = new SerializationVersion( major, minor, build ); }
-    public SerializationVersion Version { get; private set; }
+    internal SerializationVersion Version { get; private set; }
   }
 
   /// <summary>Lowest host version that can open a class's data.</summary>
@@ -134,17 +134,17 @@ namespace Vector.CANalyzer.Serialization
   public partial class RequiredApplicationVersionAttribute : Attribute
   {
     public RequiredApplicationVersionAttribute( int version ) { Version = version; }
-    public int Version { get; private set; }
+    internal int Version { get; private set; }
   }
 
   /// <summary>Version stored with serialized data (entry "SerializationVersion").</summary>
   [Serializable]
   public partial class SerializationVersion
   {
-    public SerializationVersion( int major, int minor, int build ) { Major = major; Minor = minor; Build = build; }
-    public int Major { get; private set; }
-    public int Minor { get; private set; }
-    public int Build { get; private set; }
+    internal SerializationVersion( int major, int minor, int build ) { Major = major; Minor = minor; Build = build; }
+    internal int Major { get; private set; }
+    internal int Minor { get; private set; }
+    internal int Build { get; private set; }
 
     public bool IsGreaterOrEqualTo( int major, int minor, int build )
     {

@@ -12,8 +12,7 @@ namespace Vector.CANalyzer.DataExchange
   [Serializable]
   public partial class SymbolSelectionItem
   {
-    public SymbolSelectionItem() { }
-    public SymbolSelectionItem( string fullName, SymbolItemType itemType, int id )
+    internal SymbolSelectionItem( string fullName, SymbolItemType itemType, int id )
     {
       Name = FullName = fullName; ItemType = itemType; ID = id;
     }
@@ -33,7 +32,6 @@ namespace Vector.SymbolSelection
   [Serializable]
   public partial class SymbolSelectionItem : Vector.CANalyzer.DataExchange.SymbolSelectionItem
   {
-    public SymbolSelectionItem() { }
     public SymbolSelectionItem( string fullName, Vector.CANalyzer.DataExchange.SymbolItemType itemType, int id )
       : base( fullName, itemType, id ) { }
   }

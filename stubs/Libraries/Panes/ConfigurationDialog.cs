@@ -95,7 +95,7 @@ namespace Vector.Common.Forms
     }
 
     /// <summary>Shows the page's view and marks its navigation button.</summary>
-    protected void SelectPage(IConfigurationPageController page)
+    private void SelectPage(IConfigurationPageController page)
     {
       foreach (var p in mPages)
       {

@@ -6,7 +6,7 @@ using System.Drawing.Drawing2D;
 namespace DevComponents.DotNetBar
 {
   public enum eColorSchemePart { None, ItemText, BarDockedBorder, PanelBorder, PanelBackground }
-  public enum eDotNetBarStyle { OfficeXP, Office2003, Office2007, StyleManagerControlled }
+  public enum eDotNetBarStyle { OfficeXP, Office2007, StyleManagerControlled }
   public enum eSplitterStyle { Default, Office2007 }
   public enum eBorderType { None, SingleLine }
   public enum eCornerType { Square, Rounded }
@@ -16,9 +16,7 @@ namespace DevComponents.DotNetBar
 
   public partial class ExpandedChangeEventArgs : EventArgs
   {
-    public ExpandedChangeEventArgs(bool newExpandedValue) { NewExpandedValue = newExpandedValue; }
-    /// <summary>The state after the change.</summary>
-    public bool NewExpandedValue { get; }
+    internal ExpandedChangeEventArgs() { }
   }
 
   /// <summary>Colours of items and scheme parts; a control's drawing takes its colours from here.</summary>
@@ -36,7 +34,7 @@ namespace DevComponents.DotNetBar
     public Color ItemPressedBorder { get; set; } = SystemColors.Highlight;
 
     /// <summary>The colour of a scheme part, or the given colour for <see cref="eColorSchemePart.None"/>.</summary>
-    public static Color Resolve(eColorSchemePart part, Color color)
+    internal static Color Resolve(eColorSchemePart part, Color color)
     {
       switch (part)
       {

@@ -62,11 +62,11 @@ namespace DevComponents.DotNetBar
         }
         PerformLayout();
         Invalidate();
-        OnExpandedChanged(new ExpandedChangeEventArgs(value));
+        OnExpandedChanged(new ExpandedChangeEventArgs());
       }
     }
 
-    protected virtual void OnExpandedChanged(ExpandedChangeEventArgs e) { ExpandedChanged?.Invoke(this, e); }
+    private void OnExpandedChanged(ExpandedChangeEventArgs e) { ExpandedChanged?.Invoke(this, e); }
 
     // Docked children form the body below the title; the others sit on the title bar and stay.
     private void SetBodyVisible(bool visible)

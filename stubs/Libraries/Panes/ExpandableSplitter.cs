@@ -13,7 +13,7 @@ namespace DevComponents.DotNetBar
     private Point mDownPoint;
     private int mDownSize;
 
-    public ExpandableSplitter()
+    internal ExpandableSplitter()
     {
       SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
     }
@@ -38,7 +38,7 @@ namespace DevComponents.DotNetBar
         if (mExpandableControl != null) mExpandableControl.Visible = value;
         UpdateCursor();
         Invalidate();
-        OnExpandedChanged(new ExpandedChangeEventArgs(value));
+        OnExpandedChanged(new ExpandedChangeEventArgs());
       }
     }
 
@@ -46,7 +46,7 @@ namespace DevComponents.DotNetBar
     private void UpdateCursor() { Cursor = !mExpanded ? Cursors.Hand : Vertical ? Cursors.VSplit : Cursors.HSplit; }
     protected override void OnDockChanged(EventArgs e) { base.OnDockChanged(e); UpdateCursor(); }
 
-    protected virtual void OnExpandedChanged(ExpandedChangeEventArgs e) { ExpandedChanged?.Invoke(this, e); }
+    private void OnExpandedChanged(ExpandedChangeEventArgs e) { ExpandedChanged?.Invoke(this, e); }
 
     private bool Vertical { get { return Dock == DockStyle.Left || Dock == DockStyle.Right || Dock == DockStyle.None; } }
     // True when the expandable control lies before the splitter (left of or above it).

@@ -18,21 +18,21 @@ namespace DevComponents.DotNetBar
 
     public string Name { get; set; }
     public string Text { get { return mText; } set { mText = value ?? ""; Owner?.Relayout(); } }
-    public Image Image { get { return mImage; } set { mImage = value; Owner?.Relayout(); } }
-    public bool Visible { get { return mVisible; } set { mVisible = value; Owner?.Relayout(); } }
+    internal Image Image { get { return mImage; } set { mImage = value; Owner?.Relayout(); } }
+    internal bool Visible { get { return mVisible; } set { mVisible = value; Owner?.Relayout(); } }
     /// <summary>Text of the tool tip shown while the mouse rests on the item.</summary>
-    public string Tooltip { get; set; } = "";
-    public event EventHandler Click;
+    internal string Tooltip { get; set; } = "";
+    internal event EventHandler Click;
     internal Rectangle Bounds;
 
     /// <summary>Raises Click as a mouse click on the item does.</summary>
-    public void RaiseClick() { Click?.Invoke(this, EventArgs.Empty); }
+    internal void RaiseClick() { Click?.Invoke(this, EventArgs.Empty); }
   }
 
   public partial class ButtonItem : BaseItem
   {
     private bool mChecked;
-    public bool Checked { get { return mChecked; } set { mChecked = value; Owner?.Invalidate(); } }
+    internal bool Checked { get { return mChecked; } set { mChecked = value; Owner?.Invalidate(); } }
     public Color ForeColor { get; set; } = Color.Empty;
     /// <summary>Space above and below the image.</summary>
     public int ImagePaddingVertical { get; set; } = 3;
@@ -66,7 +66,7 @@ namespace DevComponents.DotNetBar
     private readonly ToolTip mToolTip = new ToolTip();
     private BaseItem mHot, mPressed, mTipItem;
 
-    public ItemPanel()
+    internal ItemPanel()
     {
       SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
       Items = new ItemCollection(this);
@@ -78,7 +78,7 @@ namespace DevComponents.DotNetBar
     public ElementStyle BackgroundStyle { get; }
     public ColorScheme ColorScheme { get; }
     /// <summary>Height that all visible items need.</summary>
-    public int ItemsHeight { get; private set; }
+    internal int ItemsHeight { get; private set; }
 
     internal void Relayout()
     {

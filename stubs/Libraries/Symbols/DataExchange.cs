@@ -36,10 +36,6 @@ namespace Vector.CANalyzer.DataExchange
   [Serializable]
   internal sealed class SignalInfo : ISignalInfo
   {
-    public SignalInfo(SymbolSelectionItem item) { Name = item.FullName; ItemType = item.ItemType; ID = item.ID; }
-    public string Name { get; private set; }
-    public SymbolItemType ItemType { get; private set; }
-    public int ID { get; private set; }
   }
 
   /// <summary>One entry of an exchange list; serializable so that it can travel in a drag's data object.</summary>
@@ -65,7 +61,7 @@ namespace Vector.CANalyzer.DataExchange
       {
         Symbol = symbolicData,
         ControlData = controlData,
-        Info = symbolicData == null ? null : new SignalInfo(symbolicData)
+        Info = symbolicData == null ? null : new SignalInfo()
       });
     }
 
@@ -76,7 +72,7 @@ namespace Vector.CANalyzer.DataExchange
   public static partial class DragAndDrop
   {
     /// <summary>The data format under which a drag carries its exchange data entries.</summary>
-    public static readonly string DataFormat = typeof(IExchangeDataList).FullName;
+    internal static readonly string DataFormat = typeof(IExchangeDataList).FullName;
 
     /// <summary>Starts a modal drag of the list from the control under the mouse (or the focused one);
     /// returns the effect of the drop (None when refused or cancelled) once the left button is released.</summary>
@@ -95,7 +91,7 @@ namespace Vector.CANalyzer.DataExchange
     }
 
     /// <summary>The data object that a drag of the list carries (null for an empty list).</summary>
-    public static DataObject CreateDataObject(IExchangeDataList list)
+    internal static DataObject CreateDataObject(IExchangeDataList list)
     {
       var dataList = list as ExchangeDataList;
       if (dataList == null || dataList.Count == 0) return null;

@@ -14,39 +14,37 @@ namespace Vector.PopupList.Data
 
   /// <summary>Diagnostics primitive types whose symbols a list shows.</summary>
   [Flags]
-  public enum DiagnosticsPrimitiveTypes { None = 0, String = 1, Request = 2, PositiveResponse = 4, NegativeResponse = 8 }
+  public enum DiagnosticsPrimitiveTypes { None = 0, String = 1 }
 
   /// <summary>An entry of a popup list.</summary>
   public partial class PopupListItem
   {
-    public PopupListItem(SymbolListDataProvider dataProvider, string text) { DataProvider = dataProvider; Text = text; }
-    /// <summary>The provider the item came from (null for an item made without one).</summary>
-    public SymbolListDataProvider DataProvider { get; private set; }
-    public virtual string Text { get; protected set; }
+    internal PopupListItem(string text) { Text = text; }
+    internal virtual string Text { get; private set; }
     /// <summary>The text matched against what the user types.</summary>
-    public virtual string SearchText { get { return Text; } }
+    internal virtual string SearchText { get { return Text; } }
     public override string ToString() { return Text; }
   }
 
   /// <summary>An entry that stands for a symbol of the host.</summary>
   public partial class SymbolListItem : PopupListItem
   {
-    protected SymbolListItem(SymbolListDataProvider dataProvider, SymbolSelectionItem item)
-      : base(dataProvider, item.Name) { SymbolSelectionItem = item; }
+    private SymbolListItem(SymbolSelectionItem item)
+      : base(item.Name) { SymbolSelectionItem = item; }
 
     public SymbolSelectionItem SymbolSelectionItem { get; private set; }
-    public override string SearchText { get { return SymbolSelectionItem.FullName; } }
+    internal override string SearchText { get { return SymbolSelectionItem.FullName; } }
 
     public static SymbolListItem Create(SymbolSelectionItem item) { return Create(null, item); }
 
     /// <summary>The entry for the symbol (null for no symbol).</summary>
     public static SymbolListItem Create(SymbolListDataProvider dataProvider, SymbolSelectionItem item)
     {
-      return item == null ? null : new SymbolListItem(dataProvider, item);
+      return item == null ? null : new SymbolListItem(item);
     }
 
     /// <summary>Whether both entries name the same symbol.</summary>
-    public bool IsSameSymbol(SymbolListItem other)
+    internal bool IsSameSymbol(SymbolListItem other)
     {
       return other != null && other.SymbolSelectionItem.FullName == SymbolSelectionItem.FullName
         && other.SymbolSelectionItem.ItemType == SymbolSelectionItem.ItemType && other.SymbolSelectionItem.ID == SymbolSelectionItem.ID;
@@ -57,15 +55,15 @@ namespace Vector.PopupList.Data
   public partial class PopupListEditValue
   {
     public PopupListEditValue(PopupListItem item) { Item = item; Text = item == null ? string.Empty : item.Text; }
-    public PopupListEditValue(string freeText) { Text = freeText ?? string.Empty; }
+    internal PopupListEditValue(string freeText) { Text = freeText ?? string.Empty; }
     public PopupListItem Item { get; private set; }
-    public string Text { get; private set; }
+    internal string Text { get; private set; }
     public override string ToString() { return Text; }
   }
 
   public partial class PopupListItemToolTipTextNeededEventArgs : EventArgs
   {
-    public PopupListItemToolTipTextNeededEventArgs(PopupListItem item) { Item = item; }
+    internal PopupListItemToolTipTextNeededEventArgs(PopupListItem item) { Item = item; }
     public PopupListItem Item { get; private set; }
     public string ToolTipText { get; set; }
   }
@@ -85,10 +83,10 @@ namespace Vector.PopupList.Data
       if (symbolAccess != null && !mSources.Contains(symbolAccess)) mSources.Add(symbolAccess);
     }
 
-    public void Clear() { mSources.Clear(); }
+    internal void Clear() { mSources.Clear(); }
 
     /// <summary>All symbols of all sources, as the sources give them now.</summary>
-    public IEnumerable<SymbolSelectionItem> GetSymbols()
+    internal IEnumerable<SymbolSelectionItem> GetSymbols()
     {
       return mSources.SelectMany(s => s.GetSymbols() ?? new List<Vector.SymbolSelection.SymbolSelectionItem>());
     }
@@ -99,7 +97,7 @@ namespace Vector.PopupList.Data
   public partial class SymbolListDataProvider : IDisposable
   {
     /// <summary>How many recently used entries are kept.</summary>
-    public const int MaxMRUItems = 8;
+    internal const int MaxMRUItems = 8;
 
     public SymbolDataSources DataSources { get; } = new SymbolDataSources();
     public SymbolTypes SelectableSymbolTypes { get; set; } = SymbolTypes.SignalValue | SymbolTypes.Variable;
@@ -107,10 +105,7 @@ namespace Vector.PopupList.Data
     /// <summary>Recently chosen entries, newest first.</summary>
     public List<PopupListItem> MRUItems { get; } = new List<PopupListItem>();
     /// <summary>The dialog that an editor's item selection button opens.</summary>
-    public Vector.SymbolSelection.Controls.SymbolSelectionDialog SymbolSelectionDialog { get; private set; }
-    public bool IsDisposed { get; private set; }
-
-    public event EventHandler<PopupListItemToolTipTextNeededEventArgs> ItemToolTipTextNeeded;
+    internal Vector.SymbolSelection.Controls.SymbolSelectionDialog SymbolSelectionDialog { get; private set; }
 
     public void AdviseSymbolSelectionDialog(Vector.SymbolSelection.Controls.SymbolSelectionDialog dialog)
     {
@@ -118,7 +113,7 @@ namespace Vector.PopupList.Data
     }
 
     /// <summary>Whether a symbol is of a selectable kind (and, for a diagnostics event, of a visible primitive type).</summary>
-    public bool IsSelectable(SymbolSelectionItem item)
+    internal bool IsSelectable(SymbolSelectionItem item)
     {
       switch (item.ItemType)
       {
@@ -134,7 +129,7 @@ namespace Vector.PopupList.Data
 
     /// <summary>The entries whose symbol name contains the filter text (case-insensitive; all for an empty filter):
     /// the matching recently used entries first, then the other matching symbols in their order.</summary>
-    public IList<PopupListItem> GetItems(string filter)
+    internal IList<PopupListItem> GetItems(string filter)
     {
       var symbols = DataSources.GetSymbols().Where(IsSelectable).ToList();
       var all = symbols.Select(s => (PopupListItem)SymbolListItem.Create(this, s)).ToList();
@@ -144,13 +139,13 @@ namespace Vector.PopupList.Data
       return mru.Concat(rest).Where(i => Matches(i, filter)).Cast<PopupListItem>().ToList();
     }
 
-    public static bool Matches(PopupListItem item, string filter)
+    internal static bool Matches(PopupListItem item, string filter)
     {
       return string.IsNullOrEmpty(filter) || (item.SearchText ?? string.Empty).IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0;
     }
 
     /// <summary>The entry whose symbol (full or display) name equals the text, ignoring case; null if none.</summary>
-    public PopupListItem FindItem(string text)
+    internal PopupListItem FindItem(string text)
     {
       if (string.IsNullOrEmpty(text)) return null;
       return GetItems(text).FirstOrDefault(i => string.Equals(i.SearchText, text, StringComparison.OrdinalIgnoreCase))
@@ -158,7 +153,7 @@ namespace Vector.PopupList.Data
     }
 
     /// <summary>Puts a chosen entry at the top of the recently used ones.</summary>
-    public void AddMRUItem(PopupListItem item)
+    internal void AddMRUItem(PopupListItem item)
     {
       var symbolItem = item as SymbolListItem;
       if (symbolItem == null) return;
@@ -167,8 +162,8 @@ namespace Vector.PopupList.Data
       if (MRUItems.Count > MaxMRUItems) MRUItems.RemoveRange(MaxMRUItems, MRUItems.Count - MaxMRUItems);
     }
 
-    /// <summary>The tool tip text of an entry (its full symbol name unless a handler or subclass gives another).</summary>
-    public string GetItemToolTipText(PopupListItem item)
+    /// <summary>The tool tip text of an entry (its full symbol name unless a subclass gives another).</summary>
+    internal string GetItemToolTipText(PopupListItem item)
     {
       var e = new PopupListItemToolTipTextNeededEventArgs(item);
       OnItemToolTipTextNeeded(e);
@@ -178,7 +173,6 @@ namespace Vector.PopupList.Data
     protected virtual void OnItemToolTipTextNeeded(PopupListItemToolTipTextNeededEventArgs e)
     {
       if (e.ToolTipText == null && e.Item != null) e.ToolTipText = e.Item.SearchText;
-      ItemToolTipTextNeeded?.Invoke(this, e);
     }
 
     public void Dispose()
@@ -193,9 +187,7 @@ namespace Vector.PopupList.Data
       {
         DataSources.Clear();
         SymbolSelectionDialog = null;
-        ItemToolTipTextNeeded = null;
       }
-      IsDisposed = true;
     }
   }
 }

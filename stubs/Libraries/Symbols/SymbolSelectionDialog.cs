@@ -14,7 +14,7 @@ namespace Vector.SymbolSelection.Controls
   public enum SymbolTypes { None = 0, SignalValue = 1, Variable = 2, Signal = 4, Message = 8, Event = 16 }
 
   [Flags]
-  public enum DiagnosticsPrimitiveTypes { None = 0, String = 1, Request = 2, PositiveResponse = 4, NegativeResponse = 8 }
+  public enum DiagnosticsPrimitiveTypes { None = 0, String = 1 }
 
   public partial class SymbolSelectionDialogOptions
   {
@@ -39,8 +39,6 @@ namespace Vector.SymbolSelection.Controls
     private readonly Button mCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
     private readonly Button mApply = new Button { Text = "Apply" };
     private readonly Button mHelp = new Button { Text = "Help" };
-
-    public SymbolSelectionDialog() : this(null) { }
 
     public SymbolSelectionDialog(ISymbolAccess symbolAccess)
     {
@@ -71,12 +69,12 @@ namespace Vector.SymbolSelection.Controls
           ? SystemColors.HighlightText : SystemColors.WindowText, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
       };
       mList.DoubleClick += (s, e) => { if (mList.SelectedItems.Count > 0) { DialogResult = DialogResult.OK; } };
-      mApply.Click += (s, e) => { TakeSelection(); ApplyClicked?.Invoke(this, EventArgs.Empty); };
+      mApply.Click += (s, e) => TakeSelection();
       mHelp.Click += (s, e) => OnHelpRequested(new HelpEventArgs(MousePosition));
     }
 
     /// <summary>The host's symbols that the dialog lists.</summary>
-    public ISymbolAccess SymbolAccess { get; set; }
+    internal ISymbolAccess SymbolAccess { get; set; }
     public SymbolTypes SelectableSymbolTypes { get; set; } = SymbolTypes.SignalValue | SymbolTypes.Variable | SymbolTypes.Signal | SymbolTypes.Message;
     public SymbolSelectionDialogOptions Options { get; } = new SymbolSelectionDialogOptions();
     public bool ShowApplyButton { get; set; } = true;
@@ -84,11 +82,8 @@ namespace Vector.SymbolSelection.Controls
     /// <summary>The symbols selected when OK (or Apply) was pressed.</summary>
     public List<SymbolSelectionItem> SelectedItems { get; } = new List<SymbolSelectionItem>();
 
-    /// <summary>Raised by the Apply button after SelectedItems took the current selection.</summary>
-    public event EventHandler ApplyClicked;
-
     /// <summary>Whether the dialog lists a symbol under its current settings.</summary>
-    public bool IsSelectable(SymbolSelectionItem item)
+    internal bool IsSelectable(SymbolSelectionItem item)
     {
       switch (item.ItemType)
       {
@@ -101,18 +96,6 @@ namespace Vector.SymbolSelection.Controls
         default: return false;
       }
     }
-
-    /// <summary>The symbols listed now (the selectable ones that contain the filter text).</summary>
-    public IList<SymbolSelectionItem> ListedItems
-    {
-      get { return mList.Items.Cast<Entry>().Select(x => x.Item).ToList(); }
-    }
-
-    /// <summary>Sets the filter text that the list is narrowed to.</summary>
-    public string FilterText { get { return mFilter.Text; } set { mFilter.Text = value ?? string.Empty; } }
-
-    /// <summary>Selects the listed symbol at the index (adds to the selection when MultiSelect is on).</summary>
-    public void SelectListedItem(int index, bool selected = true) { mList.SetSelected(index, selected); }
 
     protected override void OnVisibleChanged(EventArgs e)
     {
@@ -135,7 +118,7 @@ namespace Vector.SymbolSelection.Controls
     }
 
     /// <summary>Fills the list from the symbol access with the current settings and filter text.</summary>
-    public void FillList()
+    internal void FillList()
     {
       mList.SelectionMode = Options.MultiSelect ? SelectionMode.MultiExtended : SelectionMode.One;
       var symbols = SymbolAccess == null ? new List<SymbolSelectionItem>() : SymbolAccess.GetSymbols().Cast<SymbolSelectionItem>();
