@@ -120,5 +120,29 @@ namespace DiagnosticParameterWindow.Tests
         Assert.Equal("Brakes::BrakeStatus_Read::Pressure", View(host).GetRowCellDisplayText(1, name));
       }
     }
+
+    [Fact]
+    public void TheHeaderMenuShowsAndHidesAColumn()
+    {
+      using (var host = new HostedWindow(HostConfigurationTests.FourParameters))
+      {
+        var view = View(host);
+        var raw = host.Get<GridColumn>("mColRawValue");
+        Assert.False(raw.Visible);
+
+        DevExpress.XtraGrid.Menu.GridViewMenu menu = null;
+        view.PopupMenuShowing += (s, e) => menu = e.Menu;
+        var grid = host.Get<GridControl>("mGridControl");
+        var header = new Point(CellCenter(host, 0, "mColName").X, HostedWindow.Property<int>(view, "HeaderHeight") / 2);
+        HostedWindow.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, header.X, header.Y, 0));
+        HostedWindow.Call(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, header.X, header.Y, 0));
+
+        var item = menu.Items.First(i => i.Caption == "Raw value");
+        item.PerformClick();
+        Assert.True(raw.Visible);
+        item.PerformClick();
+        Assert.False(raw.Visible);
+      }
+    }
   }
 }
