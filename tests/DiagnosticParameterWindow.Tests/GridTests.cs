@@ -14,7 +14,7 @@ namespace DiagnosticParameterWindow.Tests
     private static GridView View(HostedWindow host) { return host.Get<GridView>("mGridView"); }
 
     /// <summary>Opens the editor of a cell as a click on the focused cell does.</summary>
-    private static BaseEdit Edit(HostedWindow host, int rowHandle, string column)
+    internal static BaseEdit Edit(HostedWindow host, int rowHandle, string column)
     {
       var view = View(host);
       view.FocusedRowHandle = rowHandle;

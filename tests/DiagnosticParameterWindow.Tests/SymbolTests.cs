@@ -17,11 +17,7 @@ namespace DiagnosticParameterWindow.Tests
   {
     private static PopupListEdit EditName(HostedWindow host, int rowHandle)
     {
-      var view = host.Get<GridView>("mGridView");
-      view.FocusedRowHandle = rowHandle;
-      view.FocusedColumn = host.Get<GridColumn>("mColName");
-      view.ShowEditor();
-      return (PopupListEdit)view.ActiveEditor;
+      return (PopupListEdit)GridTests.Edit(host, rowHandle, "mColName");
     }
 
     private static void Key(PopupListEdit edit, Keys key)
