@@ -191,6 +191,8 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow
             MoveSplitter(mVerticalSplitter, this.DiagnosticParameterWindow.ControlPersistenceValues.SplitterPos);
 
             ExpandSplitter(mVerticalSplitter, this.DiagnosticParameterWindow.ControlPersistenceValues.SplitterExpanded);
+            // The ECU filter button follows the restored state, which ExpandedChanged did not report.
+            UpdateControlStates();
 
             Application.Idle -= OnApplicationIdle;
         }
@@ -1467,9 +1469,9 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow
 
                 int nCycleTime;
 
-                // An empty, non-numeric or out-of-Int32-range cycle time is marked invalid.
-                // Example: "2147483648" fails.
-                if (!Int32.TryParse(item.CycleTime, out nCycleTime))
+                // An empty, non-numeric or out-of-range (0..86400000) cycle time is marked invalid.
+                // Example: "90000000" fails.
+                if (!Int32.TryParse(item.CycleTime, out nCycleTime) || nCycleTime < 0 || nCycleTime > 86400000)
                 {
                     mGuiValidator.ResultCollector.SetErrorText(1u, item, () => item.CycleTime, Resources.StrErrorValidateCycleTimeInvalid);
                 }

@@ -32,9 +32,7 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow.Filter
                 // to the group, which would notify the view again.
                 mFilterVisibleCheckBox.CheckedChanged -= new System.EventHandler(this.mFilterVisibleCheckBox_CheckedChanged);
                 this.mPredefFilterData.Active = value;
-                // The font is not refreshed here, so an inactive filter can keep the active font
-                // until UpdateFilterView runs.
-                mFilterVisibleCheckBox.Checked = this.mPredefFilterData.Active;
+                UpdateFilterView();
                 mFilterVisibleCheckBox.CheckedChanged += new System.EventHandler(this.mFilterVisibleCheckBox_CheckedChanged);
             }
         }

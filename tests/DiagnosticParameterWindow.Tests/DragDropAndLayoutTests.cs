@@ -80,7 +80,7 @@ namespace DiagnosticParameterWindow.Tests
     {
       var splitter = host.Get<DevComponents.DotNetBar.ExpandableSplitter>("mVerticalSplitter");
       return string.Join(" ", Columns.Select(c => host.Get<GridColumn>(c)).Select(c => c.VisibleIndex + "/" + c.Width + "/" + c.Visible))
-        + " " + splitter.Expanded + "/" + splitter.SplitPosition;
+        + " " + splitter.Expanded + "/" + splitter.SplitPosition + "/" + host.Get<ToolStripButton>("mToolStripButtonECUFilter").Checked;
     }
 
     private static void ChangeLayoutAndSearch(HostedWindow host)

@@ -61,6 +61,11 @@ namespace DiagnosticParameterWindow.Tests
 
         Assert.Equal(new[] { false, false, false, true }, VisibleRows(host));
         Assert.False(ServiceBox(engine, "Identification_Read").Checked);
+        Assert.True(ServiceBox(engine, "Identification_Read").Font.Italic);
+
+        HostedWindow.Click(HostedWindow.Field<CheckBox>(engine, "mChkbActive"));
+        Assert.True(ServiceBox(engine, "Identification_Read").Checked);
+        Assert.False(ServiceBox(engine, "Identification_Read").Font.Italic);
       }
     }
 

@@ -48,7 +48,7 @@ namespace DiagnosticParameterWindow.Tests
     }
 
     [Fact]
-    public void AnEmptyCycleTimeShowsItsValidationMarkUntilItIsFixed()
+    public void AnEmptyOrTooLargeCycleTimeShowsItsValidationMarkUntilItIsFixed()
     {
       using (var host = new HostedWindow(HostConfigurationTests.FourParameters))
       {
@@ -57,7 +57,11 @@ namespace DiagnosticParameterWindow.Tests
         var grid = host.Get<GridControl>("mGridControl");
         Assert.StartsWith("Cycle time is invalid.", host.ToolTipAt(grid, CellCenter(host, 1, "mColCycleTime")));
 
-        Edit(host, 1, "mColCycleTime").EditValue = "100";
+        Edit(host, 1, "mColCycleTime").EditValue = "86400001";
+        View(host).UpdateCurrentRow();
+        Assert.StartsWith("Cycle time is invalid.", host.ToolTipAt(grid, CellCenter(host, 1, "mColCycleTime")));
+
+        Edit(host, 1, "mColCycleTime").EditValue = "86400000";
         View(host).UpdateCurrentRow();
         Assert.Null(host.ToolTipAt(grid, CellCenter(host, 1, "mColCycleTime")));
       }

@@ -400,7 +400,7 @@ namespace DevExpress.Utils
       mTimer.Start();
     }
 
-    private void Client_Leave(object sender, EventArgs e) { mTimer.Stop(); HideHint(); }
+    private void Client_Leave(object sender, EventArgs e) { mTimer.Stop(); HideHint(); mControl = null; }
 
     private ToolTipControlInfo Query()
     {
