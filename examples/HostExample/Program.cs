@@ -22,19 +22,20 @@ namespace HostExample
       }
       Application.EnableVisualStyles();
       HostApplication application;
+      NativeSide side;
+      string configuration = args.Length > 1 ? args[1] : null;
       try
       {
         application = new HostApplication( args[0] );
+        side = configuration != null && File.Exists( configuration )
+          ? NativeSide.Open( application, configuration )
+          : NativeSide.CreateWindow( application );
       }
       catch ( Exception e ) when ( e is IOException || e is FormatException || e is UnauthorizedAccessException )
       {
         Console.Error.WriteLine( e.Message );
         return 1;
       }
-      string configuration = args.Length > 1 ? args[1] : null;
-      var side = configuration != null && File.Exists( configuration )
-        ? NativeSide.Open( application, configuration )
-        : NativeSide.CreateWindow( application );
       using ( var form = new HostForm( application, side, configuration ) )
         Application.Run( form );
       return 0;

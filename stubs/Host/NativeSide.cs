@@ -157,7 +157,8 @@ namespace StubHost
       bool? dec = null, sym = null;
       string window = null;
       var items = new List<string[]>();
-      int number = 0;
+      int number = 0, windowNumber = 0;
+      bool d, s, autoRead;
       foreach ( var raw in File.ReadAllLines( path ) )
       {
         number++;
@@ -165,23 +166,36 @@ namespace StubHost
         if ( line.Length == 0 || line.StartsWith( "#" ) )
           continue;
         var f = line.Split( ';' ).Select( s => s.Trim() ).ToArray();
-        if ( f[0] == "limit" && f.Length == 2 && uint.TryParse( f[1], out limit ) )
+        // the window's configuration dialog takes a limit of 1 to 2147483647
+        if ( f[0] == "limit" && f.Length == 2 && uint.TryParse( f[1], out limit ) && limit >= 1 && limit <= int.MaxValue )
           continue;
-        if ( f[0] == "display" && f.Length == 3 )
+        if ( f[0] == "display" && f.Length == 3 && bool.TryParse( f[1], out d ) && bool.TryParse( f[2], out s ) )
         {
-          dec = bool.Parse( f[1] );
-          sym = bool.Parse( f[2] );
+          dec = d;
+          sym = s;
         }
         else if ( f[0] == "window" && f.Length == 2 )
+        {
           window = f[1];
-        else if ( f.Length == 3 )
+          windowNumber = number;
+        }
+        else if ( f.Length == 3 && f[0] != "display" && bool.TryParse( f[2], out autoRead ) )
           items.Add( f );
         else
-          throw new FormatException( path + ":" + number + ": expected limit;N, display;decimal;symbols, symbol;cycle time;auto read or window;base64" );
+          throw new FormatException( path + ":" + number + ": expected limit;N (1 to 2147483647), display;decimal;symbols, symbol;cycle time;auto read (True or False) or window;base64" );
       }
 
-      var side = window == null ? CreateWindow( application )
-        : new NativeSide( application, DeserializeWindow( Convert.FromBase64String( window ) ) );
+      ParameterWindow opened = null;
+      try
+      {
+        if ( window != null )
+          opened = DeserializeWindow( Convert.FromBase64String( window ) );
+      }
+      catch ( Exception e )
+      {
+        throw new FormatException( path + ":" + windowNumber + ": the window line holds no serialized window (" + e.Message + ")", e );
+      }
+      var side = opened == null ? CreateWindow( application ) : new NativeSide( application, opened );
       side.RequestErrorLimit = limit;
       side.Window.DisplayFormatDecimal = dec ?? true;
       side.Window.DisplayFormatSymbols = sym ?? true;

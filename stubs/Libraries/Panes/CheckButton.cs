@@ -37,6 +37,36 @@ namespace DevExpress.XtraEditors
         FlatStyle = value == BorderStyles.Flat ? FlatStyle.Flat : FlatStyle.Standard;
       }
     }
+
+    /// <summary>A flat button draws its own states, which Mono does not: checked in the checked colour with a
+    /// highlighted border, unchecked plain, disabled hatched grey.</summary>
+    protected override void OnPaint(PaintEventArgs e)
+    {
+      if (FlatStyle != FlatStyle.Flat)
+      {
+        base.OnPaint(e);
+        return;
+      }
+      var bounds = new Rectangle(0, 0, Width - 1, Height - 1);
+      if (!Enabled)
+      {
+        using (var hatch = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.Percent25, SystemColors.ControlDark, SystemColors.Control))
+          e.Graphics.FillRectangle(hatch, ClientRectangle);
+      }
+      else
+      {
+        using (var fill = new SolidBrush(Checked ? FlatAppearance.CheckedBackColor : SystemColors.Window))
+          e.Graphics.FillRectangle(fill, ClientRectangle);
+      }
+      if (Image != null)
+      {
+        var at = new Point((Width - Image.Width) / 2, (Height - Image.Height) / 2);
+        if (Enabled) e.Graphics.DrawImage(Image, at);
+        else ControlPaint.DrawImageDisabled(e.Graphics, Image, at.X, at.Y, BackColor);
+      }
+      using (var border = new Pen(!Enabled ? SystemColors.ControlDark : Checked ? SystemColors.Highlight : SystemColors.ControlDarkDark, Checked ? 2 : 1))
+        e.Graphics.DrawRectangle(border, Checked ? new Rectangle(1, 1, Width - 2, Height - 2) : bounds);
+    }
   }
 
   public partial class CheckButtonImageOptions
