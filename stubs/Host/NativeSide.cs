@@ -158,7 +158,7 @@ namespace StubHost
       string window = null;
       var items = new List<string[]>();
       int number = 0, windowNumber = 0;
-      bool d, s, autoRead;
+      bool decimalFormat, symbolFormat;
       foreach ( var raw in File.ReadAllLines( path ) )
       {
         number++;
@@ -169,17 +169,17 @@ namespace StubHost
         // the window's configuration dialog takes a limit of 1 to 2147483647
         if ( f[0] == "limit" && f.Length == 2 && uint.TryParse( f[1], out limit ) && limit >= 1 && limit <= int.MaxValue )
           continue;
-        if ( f[0] == "display" && f.Length == 3 && bool.TryParse( f[1], out d ) && bool.TryParse( f[2], out s ) )
+        if ( f[0] == "display" && f.Length == 3 && bool.TryParse( f[1], out decimalFormat ) && bool.TryParse( f[2], out symbolFormat ) )
         {
-          dec = d;
-          sym = s;
+          dec = decimalFormat;
+          sym = symbolFormat;
         }
         else if ( f[0] == "window" && f.Length == 2 )
         {
           window = f[1];
           windowNumber = number;
         }
-        else if ( f.Length == 3 && f[0] != "display" && bool.TryParse( f[2], out autoRead ) )
+        else if ( f.Length == 3 && f[0] != "display" && bool.TryParse( f[2], out _ ) )
           items.Add( f );
         else
           throw new FormatException( path + ":" + number + ": expected limit;N (1 to 2147483647), display;decimal;symbols, symbol;cycle time;auto read (True or False) or window;base64" );
