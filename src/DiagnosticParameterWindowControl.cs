@@ -47,6 +47,7 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow
         #region Private Members
 
         private Font mNewCellFont;
+        private Font mEditorFont;
  
         /// <summary>
         /// Pending row refreshes keyed by item Identity. A later change for the same identity
@@ -114,6 +115,8 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow
             // Italic variant of the row font, used for the name cell of the new-item row in
             // RowCellStyle.
             mNewCellFont = new Font(mGridView.PaintAppearance.Row.Font, FontStyle.Italic);
+            // Regular variant, given to the name cell's popup editor in ShownEditor.
+            mEditorFont = new Font(mGridView.PaintAppearance.Row.Font, FontStyle.Regular);
 
             ConfigurationData = new DiagnosticParameterWindowConfigurationData();
 
@@ -206,6 +209,7 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow
         {
             this.Disposed -= DiagnosticParameterWindowControl_Disposed;
             UpdateTimer.Tick -= UpdateTimer_Tick;
+            UpdateTimer.Dispose();
             this.DiagnosticParameterWindow.OnMeasurementInit -= OnMeasurementInit;
             this.DiagnosticParameterWindow.OnMeasurementStart -= OnMeasurementStart;
             this.DiagnosticParameterWindow.OnMeasurementStop -= OnMeasurementStop;
@@ -753,7 +757,7 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow
             {
                 // The name cell's display font, italic for the new-item row, must not carry into
                 // the popup editor.
-                mGridView.ActiveEditor.Font = new Font(mGridView.PaintAppearance.Row.Font, FontStyle.Regular);
+                mGridView.ActiveEditor.Font = mEditorFont;
             }
 
             // Clears any pending drag start, so a click that opens an editor does not begin a row
@@ -949,7 +953,7 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow
         //Hides any entry that does not fulfill the predefined filter conditions
         private void mGridView_CustomRowFilter(object sender, RowFilterEventArgs e)
         {
-            DiagnosticParameterWindowItem item = mGridView.GetRow(e.ListSourceRow) as DiagnosticParameterWindowItem;
+            DiagnosticParameterWindowItem item = mBindingSource[e.ListSourceRow] as DiagnosticParameterWindowItem;
 
             // Rows without a parameter object have no ECU or service to filter on, so they always
             // stay visible.

@@ -206,8 +206,8 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow
         mParameterWindowControl = null;
       }
 
-      // The symbol provider is a singleton set up in Init, and it is torn down along with this
-      // window.
+      // The symbol provider is a singleton set up in Init; this releases this window's reference,
+      // and the last window's release tears it down.
       SymbolPopupListDataProvider.DisposeSingleton();
     }
     #endregion

@@ -181,9 +181,9 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow.Configuration
         #region modify event handlers
         private void InitPage()
         {
-            // A stored value outside 1 to 2147483647, such as 0, makes NumericUpDown throw
-            // ArgumentOutOfRangeException here, inside the constructor.
-            mNumericRequestErrorLimit.Value = ConfigDialog.ConfigurationData.RequestErrorLimit;
+            // A stored value outside 1 to 2147483647, such as 0, is shown at the nearest end of the
+            // spin box's range.
+            mNumericRequestErrorLimit.Value = Math.Max(mNumericRequestErrorLimit.Minimum, Math.Min(mNumericRequestErrorLimit.Maximum, ConfigDialog.ConfigurationData.RequestErrorLimit));
 
             mNumericRequestErrorLimit.ValueChanged += new EventHandler(Control_ValueChanged);
         }

@@ -509,7 +509,7 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow.Controls
                         }
                     }
 
-                    Height = mItems[mItems.Count - 1].Bounds.Bottom + 2;
+                    Height = (mItems.Count > 0 ? mItems[mItems.Count - 1].Bounds.Bottom : 0) + 2;
                 }
             }
 

@@ -198,7 +198,7 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow.Definitions
             {
                 item = gridView.GetRow(selectedRows[i]) as DiagnosticParameterWindowItem;
 
-                if (item != null && item.ParameterEditValue != null)
+                if (item != null && item.ParameterEditValue != null && item.ParameterEditValue.Item is Vector.PopupList.Data.SymbolListItem)
                 {
                     Vector.PopupList.Data.SymbolListItem symbItem = item.ParameterEditValue.Item as Vector.PopupList.Data.SymbolListItem;
                     dataList.AddSymbolicData(symbItem.SymbolSelectionItem, null);

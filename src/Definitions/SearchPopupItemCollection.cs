@@ -116,9 +116,17 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow.Definitions
         {
             get { return this.mItems[index]; }
 
-            // The setter replaces an item without raising ItemRemoved or ItemAdded, so listeners
-            // do not see the swap.
-            set { this.mItems[index] = value; }
+            // The setter replaces an item and raises ItemRemoved for the old one and ItemAdded for
+            // the new one, so listeners see the swap.
+            set
+            {
+                SearchPopupItem removedItem = this.mItems[index];
+
+                this.mItems[index] = value;
+
+                this.FireEventItemRemoved(removedItem);
+                this.FireEventItemAdded(value);
+            }
         }
 
         #endregion

@@ -82,6 +82,7 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow.Filter
         {
             this.Disposed -= PredefFilterControl_Disposed;
             this.mFilterVisibleCheckBox.CheckedChanged -= mFilterVisibleCheckBox_CheckedChanged;
+            this.mFontCheckBoxInactive.Dispose();
         }
 
         internal void UpdateFilterData(PredefFilterData predefFilterData)

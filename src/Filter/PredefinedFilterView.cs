@@ -44,9 +44,12 @@ namespace Vector.CANalyzer.DiagnosticParameterWindow.Filter
 
             // Update list of filters
             this.UpdatePredefinedFilters();
-            // Starts with tester present disabled. A measurement that is already running is only
-            // picked up for groups created later in UpdatePredefinedFilters.
-            UpdateAllTesterPresentStates(false, false);
+            // Outside a measurement tester present starts disabled. During one, the groups keep the
+            // state that UpdatePredefinedFilters just queried.
+            if (!this.DiagnosticParameterWindowControl.DiagnosticParameterWindow.Application.IsMeasurementRunning)
+            {
+                UpdateAllTesterPresentStates(false, false);
+            }
             
             this.mPredefFilterPanel.ResumeLayout();
             this.ResumeLayout();

@@ -52,6 +52,16 @@ namespace DiagnosticParameterWindow.Tests
         Assert.Equal(10u, host.Side.RequestErrorLimit);
         Assert.False(host.Side.Dirty);
         Assert.Equal(new uint[] { 351 }, host.Application.HelpTopics);
+
+        // A configuration still at its default limit of 0 opens with the spin box at its lowest value.
+        host.Control.ConfigurationData.RequestErrorLimit = 0;
+        decimal shown = -1;
+        OpenDialog(host, dialog =>
+        {
+          shown = HostedWindow.Find<NumericUpDown>(dialog).Value;
+          DialogButton(dialog, "Cancel").PerformClick();
+        });
+        Assert.Equal(1, shown);
       }
     }
 

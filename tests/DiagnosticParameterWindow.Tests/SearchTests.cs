@@ -233,6 +233,10 @@ namespace DiagnosticParameterWindow.Tests
         Assert.Equal("1|1", Result(host));
         Assert.False(host.Side.Dirty);
         Assert.Equal(4, host.Window.RecentSearchItems.Items.Count);
+
+        // Clearing the drop-down's items leaves it empty.
+        box.ClearItems();
+        Assert.Empty(PopupItems(box));
       }
     }
   }
